@@ -1,0 +1,8 @@
+namespace Contact.Interface
+{
+	public interface IPrinteable
+	{
+		void Print();
+		void PrintPreview();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Contact.Interface
+{
+	public interface ITransaction
+	{
+		void Commit();
+		void Rollback();
+	}
+}

@@ -1,0 +1,13 @@
+namespace Contact.Interface
+{
+	public class SimpleTimeProvider: ITimeProvider
+	{
+		public System.DateTime Now
+		{
+			get
+			{
+				return System.DateTime.Now;
+			}
+		}
+	}
+}

@@ -1,0 +1,94 @@
+/*
+ * Copies SQL Server parameters into ODBC or OLE DB parameters and rewrites a WHERE text for ODBC.
+ * Each single converter copies the name, DbType, Size and Value into a new parameter. The list
+ * versions convert the elements one by one and keep their input order.
+ */
+using System;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.Collections;
+using System.Data.Odbc;
+
+namespace GALRIRIX.Common {
+	/// <summary>
+	/// Конвертеры объектов БД
+	/// </summary>
+	public class DBConverters {
+		/// <summary>
+		/// Преобразует SqlParameter в OdbcParameter
+		/// </summary>
+		public static OdbcParameter ConvertSQLParameterToOdbc(SqlParameter sqlprm)
+		{
+			OdbcParameter odbcprm = new OdbcParameter();
+			odbcprm.ParameterName = sqlprm.ParameterName;
+			odbcprm.DbType		  = sqlprm.DbType;
+			odbcprm.Size		  = sqlprm.Size;
+			odbcprm.Value		  = sqlprm.Value;
+
+			return odbcprm;
+		}
+
+		/// <summary>
+		/// Преобразует коллекцию SqlParameter в коллекцию OdbcParameter
+		/// </summary>
+		public static ArrayList ConvertSQLParametersToOdbc(ArrayList sqlparams)
+		{
+			ArrayList odbcprms = new ArrayList();
+			// Each element is cast to SqlParameter, so an element of any other type throws
+			// InvalidCastException. An empty list gives an empty result.
+			foreach(SqlParameter sqlprm in sqlparams)
+			{
+				odbcprms.Add(ConvertSQLParameterToOdbc(sqlprm));
+			}
+
+			return odbcprms;
+		}
+
+		/// <summary>
+		/// Преобразует строку условия WHERE из SqlParameters в Odbc ("?" вместо ":param")
+		/// </summary>
+		public static string ConvertSQLWhereToOdbc(string where, ArrayList sqlparams)
+		{
+			string retWhere = where;
+
+			foreach(SqlParameter sqlprm in sqlparams)
+			{
+				// Replaces every occurrence as a plain substring, one parameter at a time. With
+				// '@a' and '@b', 'x = @a OR y = @b' becomes 'x = ? OR y = ?'.
+				retWhere = retWhere.Replace(sqlprm.ParameterName.ToString(), "?");
+			}
+
+			return retWhere;
+		}
+
+		#region OleDb converters
+		/// <summary>
+		/// Преобразует SqlParameter в OleDbParameter
+		/// </summary>
+		public static OleDbParameter ConvertSQLParameterToOleDb(SqlParameter sqlprm)
+		{
+			OleDbParameter odbcprm = new OleDbParameter();
+			odbcprm.ParameterName = sqlprm.ParameterName;
+			odbcprm.DbType		  = sqlprm.DbType;
+			odbcprm.Size		  = sqlprm.Size;
+			odbcprm.Value		  = sqlprm.Value;
+			
+			return odbcprm;
+		}
+		
+		/// <summary>
+		/// Преобразует коллекцию SqlParameter в коллекцию OleDbParameter
+		/// </summary>
+		public static ArrayList ConvertSQLParametersToOleDb(ArrayList sqlparams)
+		{
+			ArrayList odbcprms = new ArrayList();
+			foreach(SqlParameter sqlprm in sqlparams)
+			{
+				odbcprms.Add(ConvertSQLParameterToOleDb(sqlprm));
+			}
+			
+			return odbcprms;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,7 @@
+namespace GALRIRIX.Common
+{
+	public interface IWrapper
+	{
+		object Wrap(object o);
+	}
+}

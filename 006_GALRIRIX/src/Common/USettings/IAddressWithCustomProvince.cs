@@ -1,0 +1,7 @@
+namespace GALRIRIX.Common.USettings
+{
+	public interface IAddressWithCustomProvince: IAddressWithoutProvince
+	{
+		string Province{get;set;}	
+	}
+}

@@ -1,0 +1,7 @@
+namespace GALRIRIX.Common.USettings
+{
+	public interface IAddressWithFixedProvince: IAddressWithoutProvince
+	{
+		IProvince ProvinceForEdit{get;set;}	
+	}
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace GALRIRIX.Common
+{
+    public delegate int EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
+}

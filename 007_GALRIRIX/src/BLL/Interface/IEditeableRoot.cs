@@ -1,0 +1,9 @@
+using GALRIRIX.BLL.Interface;
+
+namespace GALRIRIX.BLL.Interface
+{
+    public interface IEditeableRoot
+    {
+        void StartEdit(ITransaction transaction);
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Text;
+using GALRIRIX.Common.DataMap;
+
+namespace GALRIRIX.Filters.Interface
+{
+	[Serializable]
+	public class NullFieldFilter : BooleanFieldFilter
+	{
+		public NullFieldFilter(FFilterItemSpec FieldSpec) : base(FieldSpec, true)
+		{
+		}
+
+		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
+		{
+			FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
+			text.Append("(").Append(specs.TableName).Append(".").Append(specs.FieldName).Append(" is ");
+			text.Append("null)");
+			text.Append(" = ");
+			text.Append(specs.ParamName).Append(number);
+		}
+
+		public override object Clone()
+		{
+			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
+			NullFieldFilter result = new NullFieldFilter(parentcloned);
+			result.ValueToCompareWith = this.ValueToCompareWith;
+			return result;
+		}
+
+		#region Serialization
+		protected NullFieldFilter(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+
+		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+		}
+		#endregion
+
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Text;
+using GALRIRIX.Common.DataMap;
+
+namespace GALRIRIX.Filters.Interface
+{
+	[Serializable]
+	public class SimpleTextFilter : BooleanFieldFilter
+	{
+		public SimpleTextFilter(SimpleTextFSpec FieldSpec) : base(FieldSpec, true)
+		{
+		}
+
+		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
+		{
+			SimpleTextFSpec specs = (SimpleTextFSpec)FieldSpec;
+			text.Append(ValueToCompareWith ? specs._where_condition : "(1=1)");
+		}
+
+		public override object Clone()
+		{
+			SimpleTextFSpec parentcloned = (SimpleTextFSpec)FieldSpec;
+			SimpleTextFilter result = new SimpleTextFilter(parentcloned);
+			result.ValueToCompareWith = this.ValueToCompareWith;
+			return result;
+		}
+	}
+}
