@@ -6,6 +6,8 @@ namespace GALRIRIX.ReportLib
 	public enum ElementKind : int
 	{
 		AUTO=0,
-		USER=1  
+		USER=1,
+		DOCUMENT,
+		BEGIN_END
 	}            
 }

@@ -8,7 +8,7 @@ namespace GALRIRIX.ReportLib
 	/// <summary>
 	/// Серия движков генерации
 	/// </summary>
-	public class GenerationEngineBase
+	public partial class GenerationEngineBase
 	{
 		/// <summary>
 		/// исходный документ

@@ -1,19 +1,6 @@
 namespace GALRIRIX.ReportLib
 {
-	public abstract class GenerationEngineBase
+	public abstract partial class GenerationEngineBase
 	{
-		protected bool _IsInterrupted()
-		{
-			if ( _controller.IsInterrupted() )
-			{
-				_editor.Quit();
-				return true;
-			} else
-				return false;
-		}
-
-		protected IDocumentEditor _editor;
-		protected IDocument _document;
-		protected IGenerationController _controller;
 	}
 }

@@ -11,7 +11,7 @@ namespace GALRIRIX.ReportLib
 	/// <summary>
 	/// Транфсормация документа с применением XSLT RTF output 
 	/// </summary>
-	public class GenerationEngineExcelXslt : GenerationEngineBase, IGenerationEngine
+	public partial class GenerationEngineExcelXslt : GenerationEngineBase, IGenerationEngine
 	{
 		/// <summary>
 		/// протектед потому что не открытый интерфейс (всосгалчижний объект)
@@ -29,7 +29,7 @@ namespace GALRIRIX.ReportLib
 			this._document = doc;
 			this._controller = controller;
 			// регистрируем количество этапов работы для progressbar 
-			_controller.RegisterProcess(3);
+			_controller.RegisterProcess(2);
 		}
 
 		public void Generate()

@@ -69,12 +69,12 @@ namespace GALRIRIX.ReportLib
 		{
 			if (_excelBook!=null) 
 			{
-				Marshal.ReleaseComObject(_excelBook); 
+				if (Marshal.IsComObject(_excelBook)) Marshal.ReleaseComObject(_excelBook); 
 				_excelBook=null;
 			}
 			if (_excelApp!=null) 
 			{
-				Marshal.ReleaseComObject(_excelApp); 
+				if (Marshal.IsComObject(_excelApp)) Marshal.ReleaseComObject(_excelApp); 
 				_excelApp=null;
 			}
 		}

@@ -185,12 +185,12 @@ namespace GALRIRIX.ReportLib
 			// a later Quit then finds _wordApp null and does nothing.
 			if ( _wordDoc!=null ) 
 			{
-				Marshal.ReleaseComObject(_wordDoc); 
+				if (Marshal.IsComObject(_wordDoc)) Marshal.ReleaseComObject(_wordDoc); 
 				_wordDoc=null;
 			}
 			if ( _wordApp!=null ) 
 			{
-				Marshal.ReleaseComObject(_wordApp); 
+				if (Marshal.IsComObject(_wordApp)) Marshal.ReleaseComObject(_wordApp); 
 				_wordApp=null;
 			}
 		}
