@@ -26,10 +26,19 @@ namespace GALRIRIX.ReportLib
 
 			// The handlers are attached here and never detached, so the controller's events keep a
 			// reference to this form.
-			controller.GenerationInit += new GenerationEventHandler(controller_GenerationInit);
-			controller.GenerationUpdate += new GenerationEventHandler(controller_GenerationUpdate);
-			controller.GenerationStep += new EventHandler(controller_GenerationStep);
-			controller.GenerationFinish += new EventHandler(controller_GenerationFinish);
+			// They run on the window's thread: the controller raises its events on the generating thread,
+			// which may finish before the window is shown.
+			CreateHandle();
+			controller.GenerationInit += delegate(object s, GenerationEventArgs e) { _Post(new GenerationEventHandler(controller_GenerationInit), s, e); };
+			controller.GenerationUpdate += delegate(object s, GenerationEventArgs e) { _Post(new GenerationEventHandler(controller_GenerationUpdate), s, e); };
+			controller.GenerationStep += delegate(object s, EventArgs e) { _Post(new EventHandler(controller_GenerationStep), s, e); };
+			controller.GenerationFinish += delegate(object s, EventArgs e) { _Post(new EventHandler(controller_GenerationFinish), s, e); };
+		}
+
+		private void _Post(Delegate handler, object sender, EventArgs e)
+		{
+			if (IsHandleCreated)
+				BeginInvoke(handler, new object[] { sender, e });
 		}
 
 		/// <summary>
