@@ -3,7 +3,7 @@ using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
 using log4net;
-using Excel;
+using Excel=Microsoft.Office.Interop.Excel;
 
 namespace xls2xml_wizard
 {
