@@ -45,7 +45,7 @@ namespace GALRIRIX.Common.UI.Helpers
                 MenuItem smartItem = null;
 
                 // Separators get no tag, click handler or image.
-                if (action.ActionType == ActionType.Separator)
+                if (action.ActionType == ActionTypes.Empty)
                 {
                     smartItem = new SeparatorMenuItem();
                 }
