@@ -652,7 +652,8 @@ namespace GALRIRIX.Common
 			if (ctl.Text == string.Empty)
 				return;
 
-			if (StringUtil.IsDate(ctl.Text))
+			DateTime time;
+			if (DateTime.TryParseExact(ctl.Text, new string[] { Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortTimePattern, Thread.CurrentThread.CurrentCulture.DateTimeFormat.LongTimePattern }, Thread.CurrentThread.CurrentCulture, System.Globalization.DateTimeStyles.None, out time))
 				return;
 
 			MarkError(ctl, string.Format("Неправильный формат времени — используйте формат {0} ({1})", DateTime.Now.ToShortTimeString(), Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortTimePattern));
