@@ -47,10 +47,8 @@ namespace GALRIRIX.Common.DataMap
 		}
 
 		/// <summary>
-		/// The result is chosen by position: i counts every public member visited, including those
-		/// without the attribute, and the value is read from Enum.GetValues at i-1. This relies on
-		/// that position lining up between the two lists, and the (int) cast requires an int-based
-		/// enum.
+		/// Returns the value of the first member whose code matches; the (int) cast requires an
+		/// int-based enum.
 		/// </summary>
 		public static int GetValueByCode(Type t, string code)
 		{
@@ -61,7 +59,7 @@ namespace GALRIRIX.Common.DataMap
 				object[] obj= m.GetCustomAttributes(typeof(CodeAndDescriptionAttribute), true);
 				if (obj.Length > 0 && ((CodeAndDescriptionAttribute)obj[0])._code == code)
 				{
-					return (int)(Enum.GetValues(t).GetValue(i-1));
+					return (int)((FieldInfo)m).GetValue(null);
 				}
 				i++;
 			}
@@ -69,8 +67,7 @@ namespace GALRIRIX.Common.DataMap
 		}
 
 		/// <summary>
-		/// Uses the same positional mapping as GetValueByCode, matched on the description instead
-		/// of the code.
+		/// Works like GetValueByCode, matched on the description instead of the code.
 		/// </summary>
 		public static int GetValueByDescription(Type t, string description)
 		{
@@ -81,7 +78,7 @@ namespace GALRIRIX.Common.DataMap
 				object[] obj = m.GetCustomAttributes(typeof(CodeAndDescriptionAttribute), true);
 				if (obj.Length > 0 && ((CodeAndDescriptionAttribute)obj[0])._description == description)
 				{
-					return (int)(Enum.GetValues(t).GetValue(i-1));
+					return (int)((FieldInfo)m).GetValue(null);
 				}
 				i++;
 			}

@@ -339,6 +339,8 @@ namespace GALRIRIX.Common.DataMap
 			_LName=info.GetString("_LName");
 			_ObjectName=info.GetString("_ObjectName");
 			_parent=(TableDList)info.GetValue("_parent",typeof(TableDList));
+			_first=(UFieldD)info.GetValue("_first",typeof(UFieldD));
+			_last=(UFieldD)info.GetValue("_last",typeof(UFieldD));
 		}
 
 		#endregion для сериализации
@@ -471,6 +473,7 @@ namespace GALRIRIX.Common.DataMap
 		}
 		protected FKGuidFieldD(SerializationInfo info, StreamingContext context):base(info,context)
 		{
+			link_to=(ITableD)info.GetValue("link_to",typeof(ITableD));
 		}
 		#endregion для сериализации
 	}
