@@ -82,7 +82,7 @@ namespace GALRIRIX.Common.USettings
                 // A null resolver stops the document from fetching external resources such as DTDs
                 // while it loads.
                 doc.XmlResolver = null;
-                if (!Directory.Exists(Path.GetDirectoryName(FullPath)))
+                if (Path.GetDirectoryName(FullPath) != string.Empty && !Directory.Exists(Path.GetDirectoryName(FullPath)))
                     Directory.CreateDirectory(Path.GetDirectoryName(FullPath));
                 if (!File.Exists(FullPath))
                     CreateFile();

@@ -191,17 +191,17 @@ namespace GALRIRIX.Common.UI.Helpers
 		{
             ColumnSettings column = gridSettings.GetColumnSettings(fieldName, true);
 			column.Title = title;
-			column.Width = width;
 			column.ReadOnly = isReadOnly;
-			column.Visible = visible;
 			if (!column.Loading)
 			{
+				column.Width = width;
+				column.Visible = visible;
 				column.VisibleIndex = gridSettings.GetVisibleColumns().Count;
+				column.SortDirection = sdirection;
+				column.SortIndex = sortIndex;
 			}
 			column.FormatSpecifer = format; 
 			column.Aligment = alignment;
-			column.SortDirection = sdirection;
-			column.SortIndex = sortIndex;
 
 			return column;
 
