@@ -264,7 +264,7 @@ namespace GALRIRIX.Common.Controls
 			}
 			string fixedRegion = (idx > 0) 
 				? addressInfo[1].ToString().Remove(idx, addressInfo[1].ToString().Length - idx) + ' ' + addressInfo[1].ToString().ToLower()[idx + 1]
-				: cmbRegion.Text;
+				: addressInfo[1].ToString();
 			
 			System.Text.StringBuilder address = new System.Text.StringBuilder();
 			int count = addressInfo.Count;
@@ -288,7 +288,7 @@ namespace GALRIRIX.Common.Controls
 		{
 			ArrayList addressInfo = new ArrayList();
 			addressInfo.Add(txtIndex.Text);
-			addressInfo.Add(cmbRegion.Text);
+			addressInfo.Add(textBoxRegion.Enabled ? textBoxRegion.Text : cmbRegion.Text);
 			addressInfo.Add(txtCity.Text);
 			addressInfo.Add(txtAddr.Text);
 			return addressInfo;
@@ -300,7 +300,7 @@ namespace GALRIRIX.Common.Controls
 		public void SetAddressControlText(System.Collections.ArrayList lst)
 		{
 			txtIndex.Text		= lst[0].ToString();	// Индекс
-			cmbRegion.Text		= lst[1].ToString();	// Регион
+			cmbRegion.Text		= textBoxRegion.Text = lst[1].ToString();	// Регион
 			txtCity.Text		= lst[2].ToString(); // Город
 			txtAddr.Text		= lst[3].ToString();	// Адрес
 		}
