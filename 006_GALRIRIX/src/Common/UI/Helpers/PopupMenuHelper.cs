@@ -4,7 +4,7 @@
  * PopupMenuItem recursively through _PopulateMenuItem, hosts it on a new SmartMenuBar placed
  * relative to a point, and opens its drop-down. Leaf items get either the handler given by the
  * caller or menuItem_Click, which runs the item's command under a wait cursor. Icons are loaded
- * from the resource type passed in; the handler constructor leaves that type null.
+ * from the resource type passed in; with the handler constructor no icons are loaded.
  */
 using System;
 using System.Collections.Generic;
@@ -78,9 +78,9 @@ namespace GALRIRIX.Common.UI.Helpers
                         _PopulateMenuItem(smartItem, action.SubActions);
                     }
 
-                    // An image is looked up for submenus and leaves alike. A null result leaves
-                    // the item without an icon.
-                    System.Drawing.Image image = ImageHelper.LoadImageFromResurce(this.imageResurce, action.ImageName);
+                    // An image is looked up for submenus and leaves alike. A null result, or no
+                    // resource type, leaves the item without an icon.
+                    System.Drawing.Image image = this.imageResurce == null ? null : ImageHelper.LoadImageFromResurce(this.imageResurce, action.ImageName);
 
                     if (image != null)
                     {
