@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using GALRIRIX.Common;
@@ -61,6 +62,7 @@ namespace Tests.Common
 			Exception ex = new ApplicationException("Сбой записи", new InvalidOperationException("Диск полон"));
 			string message = null, inner = null, details = null;
 			int grown = -1;
+			string jpeg = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
 			WhenShown(f => f is FormError, f =>
 			{
 				message = f.Controls.Find("lblMessage", true)[0].Text;
@@ -69,6 +71,14 @@ namespace Tests.Common
 				int height = f.Height;
 				((CheckBox)f.Controls.Find("chkDetails", true)[0]).Checked = true;
 				grown = f.Height - height - 2 * f.Controls.Find("pnlMain", true)[0].Height;
+				// Ctrl+Z сохраняет снимок окна в выбранный файл
+				WhenShown(d => d.Text == "Сохранить образ окна программы", d =>
+				{
+					foreach (Control c in d.Controls)
+						if (c is ComboBox && c.Text == "ScreenCapture.jpg") c.Text = jpeg;
+					d.AcceptButton.PerformClick();
+				});
+				typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Control | Keys.Z) });
 				((Button)f.Controls.Find("btnClose", true)[0]).PerformClick();
 			});
 			Alert.ShowErrorBox(ex);
@@ -77,6 +87,8 @@ namespace Tests.Common
 			Assert.Contains("System.InvalidOperationException: Диск полон", details);
 			Assert.Contains("CLR: ", details);
 			Assert.Equal(0, grown);
+			Assert.True(File.Exists(jpeg));
+			File.Delete(jpeg);
 		}
 	}
 }

@@ -110,6 +110,11 @@ namespace Tests.Common
 				GridHelper.MakeColumn(settings, "Subject", "Тема", 200, true);
 				GridHelper.MakeColumn(settings, "Cost", "Стоимость", 80, true);
 				GridHelper.SetUpGrid(grid, settings, Letters());
+				GridHelper.SetXceedStyle(grid, new Font("Tahoma", 9f));
+				Assert.Equal(Color.White, grid.BackColor);
+				// первая колонка растягивается на все свободное место
+				GridHelper.SetXceedColumnWidth(grid, 0, 0);
+				Assert.Equal(grid.Width - grid.RowSelectorPane.Width - 1, grid.Columns["Subject"].Width + grid.Columns["Cost"].Width);
 
 				Rectangle cell = grid.DataRows[1].Cells["Subject"].Bounds;
 				Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0));
