@@ -325,8 +325,8 @@ namespace Dialogs
         private void DrawFreeVersionNotice(System.Drawing.Graphics graphics, int sizeIndex, float baseX, float baseY, float areaBottom, float areaTop, float marginX, float areaRight, float areaLeft)
         {
             string[] lines = new string[] {"Конверт напечатан в ", "бесплатной", "версии программы", "«Печать конвертов!»", "www.envelopes-vendor.example — информация о продукте, купить"};
-            System.Drawing.Font regularFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex], System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            System.Drawing.Font boldFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex], System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            System.Drawing.Font regularFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex] * 25.4F / 72F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.World);
+            System.Drawing.Font boldFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex] * 25.4F / 72F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.World);
 
             System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             format.LineAlignment = System.Drawing.StringAlignment.Far;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Dialogs;
+using static PrintEnvelope.PrintEnvelope;
 
 namespace PrintEnvelope
 {

@@ -32,6 +32,13 @@ namespace PrintEnvelope
             return Convert.ToInt32(millimeters / 25.4 * 100.0);
         }
 
+        // Запуск программы: окно просмотра конверта по сохранённым данным
+        [STAThread]
+        public static void Main()
+        {
+            ShowPrintPreview();
+        }
+
         public static void ShowPrintPreview()
         {
             ShowPrintPreviewWithBanner((IWin32Window)null, (Image)null, 0f, 0f, 0);

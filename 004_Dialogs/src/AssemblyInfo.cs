@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// Тесты проверяют внутренние классы печати конвертов
+[assembly: InternalsVisibleTo("Tests")]
