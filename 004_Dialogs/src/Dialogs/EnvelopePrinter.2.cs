@@ -43,7 +43,11 @@ namespace Dialogs
                 PointF offset = PrinterCapabilities.GetPhysicalOffset(graphics);
                 printOffset = new PointF(-offset.X * 25.4F, -offset.Y * 25.4F);
             }
-            ApplyPageTransform(sizeIndex, e);
+            // Бланк ф.119 - сам лист; конверт ставится на лист по способу подачи
+            if (optionFlag)
+                graphics.TranslateTransform(printOffset.X, printOffset.Y);
+            else
+                ApplyPageTransform(sizeIndex, e);
 
             if (addressFont == null)
             {
@@ -116,6 +120,7 @@ namespace Dialogs
                 float digitsY = layoutY[sizeIndex, 1];
                 if (drawFrames)
                 {
+                    if (!printFlag) graphics.DrawRectangle(thinPen, 0F, 0F, layoutX[sizeIndex, 0], layoutY[sizeIndex, 0]); // край конверта на листе
                     DrawStampSquare(graphics, layoutX[sizeIndex, 1], layoutY[sizeIndex, 6] + 12.5F);
                     for (int position = 0; position < 6; position++)
                     {
@@ -132,7 +137,7 @@ namespace Dialogs
                 float lineHeight = graphics.MeasureString("Конверт напечатан", smallFont).Height;
                 float noticeBaseY = digitsY + 27F;
                 float bannerBottom = noticeBaseY - 30F - 2F * lineHeight - 1F;
-                DrawBanner(graphics, bannerImage, bannerX, bannerY, 0F, bannerBottom + 30F, bannerPosition, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
+                if (!optionFlag) DrawBanner(graphics, bannerImage, bannerX, bannerY, 0F, bannerBottom + 30F, bannerPosition, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
                 DrawFreeVersionNotice(graphics, sizeIndex, left, noticeBaseY, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
             }
 

@@ -110,8 +110,10 @@ namespace Dialogs
                 this.subHeaderFont.Dispose(); this.subHeaderFont = null;
                 this.addressFont.Dispose(); this.addressFont = null;
                 this.smallFont.Dispose(); this.smallFont = null;
+                this.indexFont.Dispose(); this.indexFont = null;
                 this.thinPen.Dispose(); this.thinPen = null;
                 this.framePen.Dispose(); this.framePen = null;
+                this.mediumPen.Dispose(); this.mediumPen = null;
                 this.digitPen.Dispose(); this.digitPen = null;
                 this.thickPen.Dispose(); this.thickPen = null;
                 this.textBrush.Dispose(); this.textBrush = null;

@@ -565,6 +565,7 @@ namespace PrintEnvelope
 			this.SizeChanged += new System.EventHandler(this.FormPrintPreview_SizeChanged);
 			this.Load += new System.EventHandler(this.FormPrintPreview_Load);
 			this.LocationChanged += new System.EventHandler(this.FormPrintPreview_SizeChanged);
+			this.KeyPreview = true;
 			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.FormPrintPreview_KeyUp);
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FormPrintPreview_Paint);
 			this.MainToolBar.ResumeLayout(false);
@@ -659,8 +660,7 @@ namespace PrintEnvelope
 					PaperSizeComboBox.Items.Add(CP.PaperName);
 				if (m_Document != null)
 				{
-					PP = m_Document.DefaultPageSettings.PaperSize;
-					if ((PP.Width == CP.Width) && (PP.Height == CP.Height)) PaperSizeComboBox.SelectedIndex = PaperSizeComboBox.Items.Count - 1;
+					if (size == EnvelopeSettings.GetInstance().envelopeSize) PaperSizeComboBox.SelectedIndex = PaperSizeComboBox.Items.Count - 1;
 				}
 			}
 		}
@@ -690,11 +690,9 @@ namespace PrintEnvelope
 
 		private void cmbPaperSize_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			if (m_Document == null) return;
-			System.Drawing.Printing.PaperSize CP = PrintEnvelope.PaperSizes[PaperSizeComboBox.SelectedIndex];
-			System.Drawing.Printing.PaperSize PP = PrinterCapabilities.FindMatchingPaperSize(CP, m_Document.PrinterSettings.PaperSizes);
-			if (PP == null) PP = CP;
-			m_Document.DefaultPageSettings.PaperSize = PP;
+			if (m_Document == null || m_okEnvelopeOrF119) return;
+			EnvelopeSettings.GetInstance().envelopeSize = (EnvelopeSize)PaperSizeComboBox.SelectedIndex;
+			PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSettings.GetInstance().envelopeSize);
 			PreviewControl.InvalidatePreview();
 		}
 		public void PrintNotify()
@@ -758,10 +756,7 @@ namespace PrintEnvelope
 						}
 						else
 						{
-							System.Drawing.Printing.PaperSize CP = PrintEnvelope.PaperSizes[PaperSizeComboBox.SelectedIndex];
-							System.Drawing.Printing.PaperSize PP = PrinterCapabilities.FindMatchingPaperSize(CP, m_Document.PrinterSettings.PaperSizes);
-							if (PP == null) PP = CP;
-							m_Document.DefaultPageSettings.PaperSize = PP;
+							PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSettings.GetInstance().envelopeSize);
 							PreviewControl.Rows = 1;
 							PreviewControl.StartPage = m_CurrentEnv;
 						}
@@ -789,6 +784,7 @@ namespace PrintEnvelope
 					{
 						EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.GetInstance().lineUpMode + 1;
 						if ((int)EnvelopeSettings.GetInstance().lineUpMode > 2) EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
+						PreviewControl.InvalidatePreview();
 					}
 					break;
 				case (int)ToolbarCommand.Close:
@@ -854,18 +850,21 @@ namespace PrintEnvelope
 		private void mcmiEnvelopeLeft_Click(object sender, System.EventArgs e)
 		{
 			EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
+			PreviewControl.InvalidatePreview();
 			SyncUIData();
 		}
 
 		private void mcmiEnvelopeCenter_Click(object sender, System.EventArgs e)
 		{
 			EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpCenter;
+			PreviewControl.InvalidatePreview();
 			SyncUIData();
 		}
 
 		private void mcmiEnvelopeRight_Click(object sender, System.EventArgs e)
 		{
 			EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpRight;
+			PreviewControl.InvalidatePreview();
 			SyncUIData();
 		}
 
@@ -873,6 +872,7 @@ namespace PrintEnvelope
 		{
 			try
 			{
+				m_Document.PrintController = new System.Drawing.Printing.StandardPrintController();
 				m_Document.Print();
 			}
 			catch (System.Exception Error)
@@ -891,6 +891,7 @@ namespace PrintEnvelope
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSize.Form119);
 				else
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSettings.GetInstance().envelopeSize);
+				m_Document.PrintController = new System.Drawing.Printing.StandardPrintController();
 				m_Document.Print();
 			}
 		}

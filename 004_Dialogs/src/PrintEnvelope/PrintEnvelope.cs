@@ -98,6 +98,11 @@ namespace PrintEnvelope
                 envelopePaper = PaperSizes[(int)envelopeSize];
 
             PaperSize printerPaper = PrinterCapabilities.FindMatchingPaperSize(envelopePaper, pageSettings.PrinterSettings.PaperSizes);
+            // Нет такого формата у принтера: конверт подаётся на месте листа А4 (А3 для больших конвертов)
+            // или листа принтера по умолчанию, см. EnvelopePrinter.ApplyPageTransform
+            if (printerPaper == null && envelopeSize != EnvelopeSize.Form119)
+                printerPaper = PrinterCapabilities.FindPaperSizeByKind(envelopeSize == EnvelopeSize.EnvelopeC4 || envelopeSize == EnvelopeSize.EnvelopeB4 ? PaperKind.A3 : PaperKind.A4, pageSettings.PrinterSettings.PaperSizes)
+                    ?? pageSettings.PrinterSettings.DefaultPageSettings.PaperSize;
             if (printerPaper == null)
                 printerPaper = envelopePaper;
 
