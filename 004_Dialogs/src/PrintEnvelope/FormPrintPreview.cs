@@ -872,6 +872,7 @@ namespace PrintEnvelope
 		{
 			try
 			{
+				// PrintPreviewControl в Mono оставляет документу свой контроллер просмотра
 				m_Document.PrintController = new System.Drawing.Printing.StandardPrintController();
 				m_Document.Print();
 			}
