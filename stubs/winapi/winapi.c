@@ -201,3 +201,17 @@ int SHFileOperation(SHFILEOPSTRUCT *op)
 /* uxtheme GetCurrentThemeName: no visual style is active here, so it fails as on Windows with
    themes off (E_FAIL) and leaves the buffers empty. */
 int GetCurrentThemeName(void *themeFile, int maxName, void *color, int maxColor, void *size, int maxSize) { return (int)0x80004005; }
+
+/* gdi32 GetDeviceCaps (004 PrinterCapabilities): the CUPS printer has no unprintable
+   margin, so the physical offsets are 0; resolution 72 dpi (PostScript points). */
+int GetDeviceCaps(void *hdc, int index)
+{
+	switch (index)
+	{
+	case 88: /* LOGPIXELSX */
+	case 90: /* LOGPIXELSY */
+		return 72;
+	default:
+		return 0;
+	}
+}

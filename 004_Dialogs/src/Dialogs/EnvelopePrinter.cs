@@ -110,8 +110,10 @@ namespace Dialogs
                 this.subHeaderFont.Dispose(); this.subHeaderFont = null;
                 this.addressFont.Dispose(); this.addressFont = null;
                 this.smallFont.Dispose(); this.smallFont = null;
+                this.indexFont.Dispose(); this.indexFont = null;
                 this.thinPen.Dispose(); this.thinPen = null;
                 this.framePen.Dispose(); this.framePen = null;
+                this.mediumPen.Dispose(); this.mediumPen = null;
                 this.digitPen.Dispose(); this.digitPen = null;
                 this.thickPen.Dispose(); this.thickPen = null;
                 this.textBrush.Dispose(); this.textBrush = null;
@@ -325,8 +327,8 @@ namespace Dialogs
         private void DrawFreeVersionNotice(System.Drawing.Graphics graphics, int sizeIndex, float baseX, float baseY, float areaBottom, float areaTop, float marginX, float areaRight, float areaLeft)
         {
             string[] lines = new string[] {"Конверт напечатан в ", "бесплатной", "версии программы", "«Печать конвертов!»", "www.envelopes-vendor.example — информация о продукте, купить"};
-            System.Drawing.Font regularFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex], System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            System.Drawing.Font boldFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex], System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+            System.Drawing.Font regularFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex] * 25.4F / 72F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.World);
+            System.Drawing.Font boldFont = new System.Drawing.Font("Verdana", noticeFontSizes[sizeIndex] * 25.4F / 72F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.World);
 
             System.Drawing.StringFormat format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             format.LineAlignment = System.Drawing.StringAlignment.Far;

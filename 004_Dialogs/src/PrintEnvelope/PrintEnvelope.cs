@@ -32,6 +32,13 @@ namespace PrintEnvelope
             return Convert.ToInt32(millimeters / 25.4 * 100.0);
         }
 
+        // Запуск программы: окно просмотра конверта по сохранённым данным
+        [STAThread]
+        public static void Main()
+        {
+            ShowPrintPreview();
+        }
+
         public static void ShowPrintPreview()
         {
             ShowPrintPreviewWithBanner((IWin32Window)null, (Image)null, 0f, 0f, 0);
@@ -91,6 +98,11 @@ namespace PrintEnvelope
                 envelopePaper = PaperSizes[(int)envelopeSize];
 
             PaperSize printerPaper = PrinterCapabilities.FindMatchingPaperSize(envelopePaper, pageSettings.PrinterSettings.PaperSizes);
+            // Нет такого формата у принтера: конверт подаётся на месте листа А4 (А3 для больших конвертов)
+            // или листа принтера по умолчанию, см. EnvelopePrinter.ApplyPageTransform
+            if (printerPaper == null && envelopeSize != EnvelopeSize.Form119)
+                printerPaper = PrinterCapabilities.FindPaperSizeByKind(envelopeSize == EnvelopeSize.EnvelopeC4 || envelopeSize == EnvelopeSize.EnvelopeB4 ? PaperKind.A3 : PaperKind.A4, pageSettings.PrinterSettings.PaperSizes)
+                    ?? pageSettings.PrinterSettings.DefaultPageSettings.PaperSize;
             if (printerPaper == null)
                 printerPaper = envelopePaper;
 
