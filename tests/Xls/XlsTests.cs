@@ -99,7 +99,7 @@ namespace Tests.Xls
 			Timer timer = new Timer { Interval = 100 };
 			timer.Tick += delegate
 			{
-				foreach (Form message in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToArray())
+				foreach (Form message in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired && f.GetType().Name == "MessageBoxForm").ToArray())
 				{
 					shown++;
 					message.Close();
