@@ -6,7 +6,7 @@ namespace Contact.Interface
 		//Если её нет, то Юридическое наименование
 		public static string NameForList(ILegalPerson lp)
 		{
-			if (lp.ShortName != string.Empty) return lp.ShortName;
+			if (!string.IsNullOrEmpty(lp.ShortName)) return lp.ShortName;
 			return lp.Name;
 		}
 	}

@@ -1,0 +1,9 @@
+namespace Contact.Interface
+{
+	using GALRIRIX.Common.USettings;
+
+	//Адрес: индекс, регион, город, строка адреса
+	public interface IAddress : IAddressWithCustomProvince
+	{
+	}
+}
