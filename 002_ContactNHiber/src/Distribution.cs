@@ -101,11 +101,13 @@ namespace Contact.NHiber
 		public void SetPublicated(System.DateTime date_publicated)
 		{
 			_DatePublication = date_publicated;
+			foreach (ILetter l in _letters) l.SetPublicated(date_publicated);
 		}
 
 		public void SetUnPublicated()
 		{
 			_DatePublication = NullableDateTime.Default;
+			foreach (ILetter l in _letters) l.SetUnPublicated();
 		}
 
 		#endregion

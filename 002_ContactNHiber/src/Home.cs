@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using NHibernate;
 using NHibernate.Cfg;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Contact.Interface;
+using ITransaction = Contact.Interface.ITransaction;
 using GALRIRIX.Common.DataMap;
 
 namespace Contact.NHiber
@@ -60,38 +61,38 @@ namespace Contact.NHiber
 			try
 			{
 				Configuration cfg = new Configuration();
-				cfg.SetProperty("hibernate.connection.provider",
+				cfg.SetProperty("connection.provider",
 					"NHibernate.Connection.DriverConnectionProvider");
 
 				#region DataBase string connection
 				switch (database)
 				{
 					case  "MSSQL":
-						cfg.SetProperty("hibernate.dialect", "NHibernate.Dialect.MsSql2000Dialect");
-						cfg.SetProperty("hibernate.connection.driver_class", "NHibernate.Driver.SqlClientDriver");
-						cfg.SetProperty("hibernate.connection.connection_string", connectionString);
+						cfg.SetProperty("dialect", "NHibernate.Dialect.MsSql2000Dialect");
+						cfg.SetProperty("connection.driver_class", "NHibernate.Driver.SqlClientDriver");
+						cfg.SetProperty("connection.connection_string", connectionString);
 						break;
 					case  "MSSQL2005":
-						cfg.SetProperty("hibernate.dialect", "NHibernate.Dialect.MsSql2005Dialect");
-						cfg.SetProperty("hibernate.connection.driver_class", "NHibernate.Driver.SqlClientDriver");
-						cfg.SetProperty("hibernate.connection.connection_string", connectionString);
+						cfg.SetProperty("dialect", "NHibernate.Dialect.MsSql2005Dialect");
+						cfg.SetProperty("connection.driver_class", "NHibernate.Driver.SqlClientDriver");
+						cfg.SetProperty("connection.connection_string", connectionString);
 						break;
 					case "MSSQLCE":
-						cfg.SetProperty("hibernate.dialect", "NHibernate.Dialect.MsSqlCeDialect");
-						cfg.SetProperty("hibernate.connection.driver_class", "NHibernate.Driver.SqlClientCeDriver");
-						cfg.SetProperty("hibernate.connection.connection_string", connectionString);
+						cfg.SetProperty("dialect", "NHibernate.Dialect.MsSqlCeDialect");
+						cfg.SetProperty("connection.driver_class", "NHibernate.Driver.SqlServerCeDriver");
+						cfg.SetProperty("connection.connection_string", connectionString);
 						break;
 					case "MySQL":
-						cfg.SetProperty("hibernate.connection.provider","NHibernate.Connection.DriverConnectionProvider");
-						cfg.SetProperty("hibernate.dialect", "NHibernate.Dialect.MySQLDialect");
-						cfg.SetProperty("hibernate.connection.driver_class", "NHibernate.Driver.MySqlDataDriver");
-						cfg.SetProperty("hibernate.connection.connection_string", connectionString);
+						cfg.SetProperty("connection.provider","NHibernate.Connection.DriverConnectionProvider");
+						cfg.SetProperty("dialect", "NHibernate.Dialect.MySQLDialect");
+						cfg.SetProperty("connection.driver_class", "NHibernate.Driver.MySqlDataDriver");
+						cfg.SetProperty("connection.connection_string", connectionString);
 						break;
 					case "JetDB":
-						cfg.SetProperty("hibernate.connection.provider","NHibernate.Connection.DriverConnectionProvider");
-						cfg.SetProperty("hibernate.dialect", "NHibernate.JetDriver.JetDialect, NHibernate.JetDriver");
-						cfg.SetProperty("hibernate.connection.driver_class", "NHibernate.JetDriver.JetDriver, NHibernate.JetDriver");
-						cfg.SetProperty("hibernate.connection.connection_string", connectionString);
+						cfg.SetProperty("connection.provider","NHibernate.Connection.DriverConnectionProvider");
+						cfg.SetProperty("dialect", "NHibernate.JetDriver.JetDialect, NHibernate.JetDriver");
+						cfg.SetProperty("connection.driver_class", "NHibernate.JetDriver.JetDriver, NHibernate.JetDriver");
+						cfg.SetProperty("connection.connection_string", connectionString);
 						break;
 						default:
 						throw new InvalidOperationException("The database '" + database + "' is not valid.");
@@ -286,7 +287,16 @@ namespace Contact.NHiber
 
 		public IList LettersToPack
 		{
-			get{throw new NotImplementedException("LettersToPack method not implemented yet");}
+			get
+			{
+				using (ISession s=_sessionFactory.OpenSession())
+				{
+					IList ret =
+						new ListOverEnumerable(s.CreateCriteria(typeof(Letter)).Add(Expression.IsNull("PostRegister")).Add(Expression.Eq("DeliveryIsCanceled",false)).List());
+					s.Close();
+					return ret;
+				}
+			}
 		}
 
 		public IList Letters

@@ -325,11 +325,13 @@ namespace Contact.NHiber
 		public	void Canceled(DateTime date_canceled)
 		{
 			_DateCanceled = date_canceled;
+			_DeliveryIsCanceled = true;
 		}
 
 		public	void UnCanceled()
 		{
 			_DateCanceled=NullableDateTime.Default;
+			_DeliveryIsCanceled = false;
 		}
 
 		public	Letter()

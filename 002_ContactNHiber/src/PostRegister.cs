@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Nullables;
 using GALRIRIX.Common;
 using GALRIRIX.Common.DataMap;
-using GALRIRIX.Filters.Ext;
 using GALRIRIX.Filters.Interface;
 
 using Contact.Interface;
@@ -47,6 +46,11 @@ namespace Contact.NHiber
 					return new System.DateTime( _DateDispatched.Value.Ticks );
 				return System.DateTime.MinValue;
 			}
+			set
+			{
+				if (value == System.DateTime.MinValue) _DateDispatched = NullableDateTime.Default;
+				else _DateDispatched = value;
+			}
 		}
 
 		/// <summary>
@@ -82,11 +86,13 @@ namespace Contact.NHiber
 		public void Dispatch(System.DateTime date_dispatched)
 		{
 			_DateDispatched = date_dispatched;
+			foreach (ILetter l in _Letters) l.Dispatch(date_dispatched);
 		}
 
 		public void SetUnDispatched()
 		{
 			_DateDispatched = NullableDateTime.Default;
+			foreach (ILetter l in _Letters) l.SetUnDispatched();
 		}
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 
 using GALRIRIX.Common.DataMap;
-using GALRIRIX.Filters.Core;
-using GALRIRIX.Filters.Ext;
 using GALRIRIX.Filters.Interface;
 
 namespace Contact.NHiber.FO
@@ -147,14 +145,14 @@ namespace Contact.NHiber.FO
             NameFilter = new NamedCustomDBFilter(F, "Искать по названию");
             FilterItemCombination cfi;
             cfi = (FilterItemCombination)ff_nameforlist.CreateField();
-            cfi.CompareStringVariant = GALRIRIX.Filters.Common.CompareStringVariants.Contains;
+            cfi.CompareStringVariant = GALRIRIX.Filters.Common.CompareStringVariants.Like;
             cfi.ValueToCompareWith = "";
             cfi.IsFilled = false;
             NameFilter.FieldFilters.Add(cfi);
             m_PredefinedFilters.Add(NameFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Искать по адресу…");
-			NameFilter.FieldFilters.Add( ff_address.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.Contains, "", false, ":") );
+			NameFilter.FieldFilters.Add( ff_address.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.Like, "", false, ":") );
 			m_PredefinedFilters.Add(NameFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Только отправители");

@@ -19,7 +19,7 @@ namespace Contact.NHiber.FO
 			m_PredefinedFilters.Add(NameFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Только утвержденные");
-			NameFilter.FieldFilters.Add(ff_datepublication.CreateField(GALRIRIX.Filters.Common.CompareDateVariants.Начинается, new DateTime(1900, 1, 1), true, ":"));
+			NameFilter.FieldFilters.Add(ff_datepublication.CreateField(GALRIRIX.Filters.Common.CompareDateVariants.MoreEqual, new DateTime(1900, 1, 1), true, ":"));
 			m_PredefinedFilters.Add(NameFilter);
 		}
 

@@ -14,7 +14,7 @@ namespace Contact.NHiber.FO
 			m_PredefinedFilters.Add(AllFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Искать по названию…");
-			NameFilter.FieldFilters.Add(ff_name.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.Начинается, "", false, ":"));
+			NameFilter.FieldFilters.Add(ff_name.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.StartWith, "", false, ":"));
 			m_PredefinedFilters.Add(NameFilter);
 
 		}

@@ -13,7 +13,7 @@ namespace Contact.NHiber.FO
 			m_PredefinedFilters.Add(AllFilter);
 
 			NamedCustomDBFilter FNameTo = new NamedCustomDBFilter(F, "Искать по имени получателя…");
-			FNameTo.FieldFilters.Add(ff_nameto.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.Начинается, "", false));
+			FNameTo.FieldFilters.Add(ff_nameto.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.StartWith, "", false));
 			m_PredefinedFilters.Add(FNameTo);
 
 			FNameTo = new NamedCustomDBFilter(F, "Все утвержденные");

@@ -1,6 +1,4 @@
 using GALRIRIX.Common.DataMap;
-using GALRIRIX.Filters.Core;
-using GALRIRIX.Filters.Ext;
 using GALRIRIX.Filters.Interface;
 
 namespace Contact.NHiber.FO
