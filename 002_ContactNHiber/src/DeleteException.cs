@@ -37,7 +37,7 @@ namespace Contact.NHiber
         {
             if (ex is ADOException)
             {
-                Regex r = new Regex("Удаление или изменение записи невозможно.  В таблице '(.*)' имеются связанные записи.");
+                Regex r = new Regex("Удаление или изменение записи невозможно.  В таблице '(?<t>.*)' имеются связанные записи.|a foreign key constraint fails \\(`[^`]*`\\.`(?<t>[^`]*)`");
                 Match m = r.Match(ex.InnerException.Message);
                 if (m != null && m != Match.Empty)
                 {

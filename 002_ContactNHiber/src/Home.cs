@@ -63,6 +63,7 @@ namespace Contact.NHiber
 				Configuration cfg = new Configuration();
 				cfg.SetProperty("connection.provider",
 					"NHibernate.Connection.DriverConnectionProvider");
+				cfg.SetProperty("query.factory_class", "NHibernate.Hql.Classic.ClassicQueryTranslatorFactory");
 
 				#region DataBase string connection
 				switch (database)

@@ -7,7 +7,7 @@ namespace Tests.Data
 	[Collection("ContactsDb")]
 	public class ContragentTests : Db
 	{
-		static string Names(IList list)
+		internal static string Names(IList list)
 		{
 			string s = "";
 			foreach (IEconomicMember em in list) s += EconomicMember.NameForList(em) + "|";
@@ -15,21 +15,23 @@ namespace Tests.Data
 		}
 
 		[Fact]
-		public void LegalAndNaturalPersonsAreListedSorted()
+		public void LegalAndNaturalPersonsAreListedSortedAllSendersAndRecipients()
 		{
 			ITransaction t = home.StartTransaction();
 			ILegalPerson lp = home.AddLegalPerson(t);
 			lp.Name = "ООО Ромашка"; lp.ShortName = "Ромашка"; lp.Sender = true;
 			lp.Address.City = "Казань";
-			lp = home.AddLegalPerson(t);
-			lp.Name = "АО Берёза";
+			home.AddLegalPerson(t).Name = "АО Берёза";
 			INaturalPerson np = home.AddNaturalPerson(t);
 			np.FirstName = "Иван"; np.LastName = "Петров"; np.MiddleName = "Сергеевич";
+			np = home.AddNaturalPerson(t);
+			np.FirstName = "Анна"; np.LastName = "Яковлева";
 			t.Commit();
 
-			Assert.Equal("АО Берёза|Ромашка|Петров Иван Сергеевич|", Names(home.Contragents));
+			// юр.лица по названию, затем физ.лица по имени; без сокращённого названия - полное
+			Assert.Equal("АО Берёза|Ромашка|Яковлева Анна |Петров Иван Сергеевич|", Names(home.Contragents));
 			Assert.Equal("Ромашка|", Names(home.ContragentsSender));
-			Assert.Equal("АО Берёза|Петров Иван Сергеевич|", Names(home.ContragentsNotSender));
+			Assert.Equal("АО Берёза|Яковлева Анна |Петров Иван Сергеевич|", Names(home.ContragentsNotSender));
 			Assert.Equal("Казань", ((IEconomicMember)home.ContragentsSender[0]).Address.City);
 		}
 	}

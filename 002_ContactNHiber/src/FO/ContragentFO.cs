@@ -84,7 +84,7 @@ namespace Contact.NHiber.FO
 
         #region TN NaturalPerson
 
-		public static TableDList TN = new TableDList( Home.theDatabaseDescription, T, "NaturalPerson", "NaturalPerson", "Юр.лицо" );
+		public static TableDList TN = new TableDList( Home.theDatabaseDescription, T, "NaturalPerson", "NaturalPerson", "Физ.лицо" );
 
         public static UFieldD f_firstname = new UFieldD(TN, "FirstName", SqlDbType.Text, 0);
         public static UFieldD f_lastname = new UFieldD(TN, "LastName", SqlDbType.Text, 0);

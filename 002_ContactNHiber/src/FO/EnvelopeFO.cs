@@ -10,7 +10,7 @@ namespace Contact.NHiber.FO
 		
 		public EnvelopeFO()
 		{
-			AllFilter = new NamedCustomDBFilter(F, "Письма");
+			AllFilter = new NamedCustomDBFilter(F, "Все конверты");
 			m_PredefinedFilters.Add(AllFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Искать по названию…");
