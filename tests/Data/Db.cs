@@ -7,11 +7,11 @@ namespace Tests.Data
 	// Свежая схема в базе из CONTACTS_DB (база создаётся, если её нет) для каждого теста
 	public abstract class Db : IDisposable
 	{
-		protected readonly Home home;
+		static readonly string cs = Environment.GetEnvironmentVariable("CONTACTS_DB") ?? "Server=localhost;Database=contacts;User ID=contacts;Password=contacts";
+		protected Home home;
 
 		protected Db()
 		{
-			string cs = Environment.GetEnvironmentVariable("CONTACTS_DB") ?? "Server=localhost;Database=contacts;User ID=contacts;Password=contacts";
 			MySqlConnectionStringBuilder b = new MySqlConnectionStringBuilder(cs);
 			string name = b.Database;
 			b.Database = "";
@@ -21,6 +21,13 @@ namespace Tests.Data
 				new MySqlCommand("CREATE DATABASE IF NOT EXISTS `" + name + "` CHARACTER SET utf8", c).ExecuteNonQuery();
 			}
 			home = Home.CreateDatabase("MySQL", cs);
+		}
+
+		// Закрывает базу и открывает её заново
+		protected void Reopen()
+		{
+			home.Dispose();
+			home = new Home("MySQL", cs);
 		}
 
 		public void Dispose()

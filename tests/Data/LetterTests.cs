@@ -37,6 +37,7 @@ namespace Tests.Data
 			l.Number = "2"; l.From = from; l.To = to; l.NameTo = "Иванову"; l.NeedNotification = true; l.Address.ZipCode = "420000";
 			l.SetPublicated(D); l.SetPrinted(D.AddDays(1)); l.Dispatch(D.AddDays(2)); l.Confirm(D.AddDays(3)); l.Canceled(D.AddDays(4));
 			t.Commit();
+			Reopen();
 
 			// дата создания - от поставщика времени: 03.02.1976, затем каждый раз на день позже
 			Assert.Equal(new DateTime(1976, 2, 3), Find(home.Letters, "1").DateCreated);
