@@ -10,11 +10,11 @@ namespace Contact.NHiber.FO
 		
 		public EnvelopeFO()
 		{
-			AllFilter = new NamedCustomDBFilter(F, "Письма");
+			AllFilter = new NamedCustomDBFilter(F, "Все конверты");
 			m_PredefinedFilters.Add(AllFilter);
 
 			NameFilter = new NamedCustomDBFilter(F, "Искать по названию…");
-			NameFilter.FieldFilters.Add(ff_name.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.Начинается, "", false, ":"));
+			NameFilter.FieldFilters.Add(ff_name.CreateField(GALRIRIX.Filters.Common.CompareStringVariants.StartWith, "", false, ":"));
 			m_PredefinedFilters.Add(NameFilter);
 
 		}
