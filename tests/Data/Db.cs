@@ -2,7 +2,7 @@ using System;
 using Contact.NHiber;
 using MySql.Data.MySqlClient;
 
-namespace Tests.Data
+namespace Tests.DataLayer
 {
 	// Свежая схема в базе из CONTACTS_DB (база создаётся, если её нет) для каждого теста
 	public abstract class Db : IDisposable

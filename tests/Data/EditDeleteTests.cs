@@ -2,7 +2,7 @@ using Contact.Interface;
 using Contact.NHiber;
 using Xunit;
 
-namespace Tests.Data
+namespace Tests.DataLayer
 {
 	[Collection("ContactsDb")]
 	public class EditDeleteTests : Db

@@ -1,7 +1,7 @@
 using Contact.Interface;
 using Xunit;
 
-namespace Tests.Data
+namespace Tests.DataLayer
 {
 	[Collection("ContactsDb")]
 	public class EnvelopeSettingsTests : Db

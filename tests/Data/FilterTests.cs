@@ -7,7 +7,7 @@ using GALRIRIX.Common.DataMap;
 using GALRIRIX.Filters.Interface;
 using Xunit;
 
-namespace Tests.Data
+namespace Tests.DataLayer
 {
 	// Предопределённые фильтры FO, как их применяет программа: текст WHERE и параметры из фильтра -> Home.Get*
 	[Collection("ContactsDb")]

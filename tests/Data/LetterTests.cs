@@ -3,7 +3,7 @@ using System.Collections;
 using Contact.Interface;
 using Xunit;
 
-namespace Tests.Data
+namespace Tests.DataLayer
 {
 	[Collection("ContactsDb")]
 	public class LetterTests : Db
