@@ -44,7 +44,7 @@ namespace Contact.Interface
 
 			try
 			{
-				using ( StreamReader f = new StreamReader( fname, System.Text.Encoding.Default ) )
+				using ( StreamReader f = new StreamReader( fname, System.Text.Encoding.GetEncoding(1251) ) )
 				{
 					f.ReadLine();
 					string line = f.ReadLine();
