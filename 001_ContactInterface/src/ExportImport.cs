@@ -68,7 +68,7 @@ namespace Contact.Interface
 								countCutRow++;
 								string ename = EconomicMember.NameForList(lp); 
 								if ( logfilename != null ) 
-									logwriter.WriteLine("Корреспондент: " + ename );							
+									logwriter.WriteLine("Корреспондент: " + ename + " (" + s + ")" );							
 							}
 
 						}
@@ -243,7 +243,7 @@ namespace Contact.Interface
 			{
 				xls2xml_wizard.EconomicMember ec = ecomemb;
 				SetStrLength(ref ec.Note, 255, "Примечания", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.AddressLine, 250, "Примечания", ref logwriter,  ref countCutRow );
+				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref logwriter,  ref countCutRow );
 				SetStrLength(ref ec.Address.City,60,"Населенный пункт",ref logwriter,  ref countCutRow  );
 				SetStrLength(ref ec.Address.Province,250,"Республика", ref logwriter,  ref countCutRow );
 				SetStrLength(ref ec.Address.ZipCode,6,"Индекс", ref logwriter,  ref countCutRow );
@@ -310,7 +310,7 @@ namespace Contact.Interface
 						if ( def != 0)
 						{
 							string ename = EconomicMember.NameForList(ecm);
-							if ( logfilename != null ) logwriter.WriteLine("Корреспондент: " + ename );							
+							if ( logfilename != null ) logwriter.WriteLine("Корреспондент: " + ename + " (" + buffstr + ")" );							
 						}
                         
 					}

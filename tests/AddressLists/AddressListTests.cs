@@ -40,7 +40,7 @@ namespace Tests.AddressLists
 
 			Assert.Equal("АО Берёза;101000;;;" + longAddress.Substring(0, 250) + "|ООО \"Ромашка\";420000;;;Казань, ул. Ленина, 1|", Rows(home.Contragents));
 			string log = File.ReadAllText("list.log", win1251);
-			Assert.Contains("Корреспондент: АО Берёза", log);
+			Assert.Contains("Корреспондент: АО Берёза (Адрес)", log);
 			Assert.DoesNotContain("Ромашка", log);
 			Assert.Contains("Всего сокращено строк: 1", log);
 		}
@@ -52,12 +52,16 @@ namespace Tests.AddressLists
 				+ "<NaturalPerson><Note>друг</Note><Address><ZipCode>101000</ZipCode><City>Москва</City><AddressLine>ул. Мира, 2</AddressLine></Address>"
 				+ "<LastName>Петров</LastName><FirstName>Иван</FirstName></NaturalPerson>"
 				+ "<LegalPerson><Address><ZipCode>4200001</ZipCode></Address><Name>ООО Ромашка</Name></LegalPerson>"
+				+ "<EconomicMember><Address><AddressLine>" + new string('д', 260) + "</AddressLine></Address></EconomicMember>"
 				+ "</arr></EconomicMembers>", win1251);
 
-			Assert.Equal(1, ExportImport.ImportAddressListFromXML(home, "list.xml", null));
+			Assert.Equal(2, ExportImport.ImportAddressListFromXML(home, "list.xml", "list.log"));
+			string log = File.ReadAllText("list.log", win1251);
+			Assert.Contains("Корреспондент: ООО Ромашка (Индекс)", log);
+			Assert.Contains("Корреспондент:  (Адрес)", log);
 
-			Assert.Equal("ООО Ромашка;420000;;;|Петров Иван ;101000;;Москва;ул. Мира, 2|", Rows(home.Contragents));
-			Assert.Equal("друг", ((IEconomicMember)home.Contragents[1]).Note);
+			Assert.Equal(";;;;" + new string('д', 250) + "|ООО Ромашка;420000;;;|Петров Иван ;101000;;Москва;ул. Мира, 2|", Rows(home.Contragents));
+			Assert.Equal("друг", ((IEconomicMember)home.Contragents[2]).Note);
 
 			File.WriteAllText("bad.xml", "<EconomicMembers><arr><LegalPerson>", win1251);
 			Assert.Equal(-1, ExportImport.ImportAddressListFromXML(home, "bad.xml", null));
