@@ -38,10 +38,6 @@ namespace LetterReports
 		public LetterElement(ILetter let)
 			: base("Letter", ElementKind.BEGIN_END, "Письмо")
 		{
-			NumberAttr		= null;
-			NameToAttr		= null;
-			ToAddressAttr	= null;
-            
 			this.let	= let;
 		}
 

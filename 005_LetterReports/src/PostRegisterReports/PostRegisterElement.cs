@@ -48,14 +48,6 @@ namespace PostRegisterReports
 		public PostRegisterElement()
 			: base("PostRegister_f1", ElementKind.DOCUMENT, "Проверка работы")
 		{
-            DispatchDateAttr = null;
-
-            RegisterNumberAttr = null;
-			FromAddressAttr	   = null;
-            FromNameAttr       = null;
-
-            LetterCountAttr    = null;
-
 		}
 
 		//=======================================================

@@ -47,6 +47,7 @@ namespace PrintEnvelopePro
 
 		public static void Generate(string id, object context)
 		{
+			TheInstance.Init();
 			IDocument document = DocumentFactory.TheInstance.Produce(id, context);
 			GenerationController contr = new GenerationController(document, false);
 			contr.Generate();
