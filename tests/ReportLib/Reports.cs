@@ -39,6 +39,11 @@ namespace Tests.ReportLib
 		// Fails if the generation does not end in time (the window stays open or hangs).
 		public static void Generate(IGenerationController controller, Action<Form> onWindow)
 		{
+			Generate(controller.Generate, onWindow);
+		}
+
+		public static void Generate(ThreadStart generate, Action<Form> onWindow)
+		{
 			Exception error = null;
 			Thread thread = new Thread(delegate()
 			{
@@ -56,7 +61,7 @@ namespace Tests.ReportLib
 				timer.Start();
 				try
 				{
-					controller.Generate();
+					generate();
 				}
 				catch (Exception e)
 				{
