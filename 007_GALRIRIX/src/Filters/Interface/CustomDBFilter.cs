@@ -1,7 +1,8 @@
 /*
  * Holds the chosen filter items for one spec tree and turns them into a description, a WHERE
- * condition and query parameters. Each item gets a number from its position. The WHERE part
- * numbers items in list order, while the parameters number plain items before sub-filter items.
+ * condition and query parameters. Each item gets a number from its position in the list, in the
+ * WHERE part and the parameters alike; the parameters of plain items are added before those of
+ * sub-filter items.
  * GetTables and IsOkFor check that a table holds every table the items require.
  */
 using System;
@@ -79,15 +80,14 @@ namespace GALRIRIX.Filters.Interface
 
 		public void PrepareParameters(ITableD table, ArrayList parameters)
 		{
-		  // Numbering always starts at 0. With items [sub A, plain B, sub C], B gets 0, A gets 1
-		  // and C gets 2.
-		  int i = 0;
+		  // Each item gets its list position, as in PrepareWhereCondition: with items [sub A,
+		  // plain B, sub C], B is added first with 1, then A with 0 and C with 2.
 		  // присоединить параметры от FieldFilters не с подфильтрами
 		  foreach (IFilterItem filter in FieldFilters)
 		  {
 			if (!typeof(ISubFilterItem).IsAssignableFrom(filter.GetType()))
 			{
-			  filter.PrepareParameters(i++, parameters);
+			  filter.PrepareParameters(FieldFilters.IndexOf(filter), parameters);
 			}
 		  }
 
@@ -96,7 +96,7 @@ namespace GALRIRIX.Filters.Interface
 		  {
 			if (typeof(ISubFilterItem).IsAssignableFrom(filter.GetType()))
 			{
-			  filter.PrepareParameters(i++, parameters);
+			  filter.PrepareParameters(FieldFilters.IndexOf(filter), parameters);
 			}
 		  }
 		} // PrepareParameters()
@@ -104,15 +104,13 @@ namespace GALRIRIX.Filters.Interface
 
 		public void PrepareParameters(ITableD table, Hashtable parameters)
 		{
-		  // Uses the same order as the ArrayList form, so both forms give the same numbers to the
-		  // same items.
-		  int i = 0;
+		  // Uses the same order and numbers as the ArrayList form.
 		  // присоединить параметры от FieldFilters не с подфильтрами
 		  foreach (IFilterItem filter in FieldFilters)
 		  {
 			if (!typeof(ISubFilterItem).IsAssignableFrom(filter.GetType()))
 			{
-			  filter.PrepareParameters(i++, parameters);
+			  filter.PrepareParameters(FieldFilters.IndexOf(filter), parameters);
 			}
 		  }
 
@@ -121,7 +119,7 @@ namespace GALRIRIX.Filters.Interface
 		  {
 			if (typeof(ISubFilterItem).IsAssignableFrom(filter.GetType()))
 			{
-			  filter.PrepareParameters(i++, parameters);
+			  filter.PrepareParameters(FieldFilters.IndexOf(filter), parameters);
 			}
 		  }
 		}

@@ -139,8 +139,9 @@ namespace GALRIRIX.Filters.Interface
 			get
 			{
 				// NumberFieldFilter appends the condition number and then 1 or 2, so separator @,
-				// field Sum and number 3 give "@fSum31" and "@fSum32".
-				return this._Separator + "f" + this.map.Name;
+				// field Sum and number 3 give "@fSum31" and "@fSum32". The '%' and '.' of a field
+				// that joins several columns or follows a path are left out of the name.
+				return this._Separator + "f" + this.map.Name.Replace("%", "").Replace(".", "");
 			}
 		}
 		
