@@ -96,5 +96,30 @@ namespace Tests.Filters
 		{
 			return (T)root.Controls.Find(name, true)[0];
 		}
+
+		// Пока модальное окно ждет ответа, находит его среди открытых форм и передает действию;
+		// Dispose снимает ожидание
+		public static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form.Visible && form.Modal && match(form))
+					{
+						timer.Stop();
+						act(form);
+						return;
+					}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static bool IsMessageBox(Form form)
+		{
+			return form.GetType().Name == "MessageBoxForm";
+		}
 	}
 }

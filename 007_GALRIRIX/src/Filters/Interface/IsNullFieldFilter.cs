@@ -25,7 +25,15 @@ namespace GALRIRIX.Filters.Interface
 			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
 			IsNullFieldFilter result = new IsNullFieldFilter(parentcloned);
 			result.ValueToCompareWith = this.ValueToCompareWith;
+			result.IsFilled = this.IsFilled;
 			return result;
 		}
+
+		#region Serialization
+		protected IsNullFieldFilter(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+		#endregion
 	}
 }

@@ -41,7 +41,15 @@ namespace GALRIRIX.Filters.Interface
 			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
 			LinkIsExistFilter result = new LinkIsExistFilter(parentcloned);
 			result.ValueToCompareWith = this.ValueToCompareWith;
+			result.IsFilled = this.IsFilled;
 			return result;
 		}
+
+		#region Serialization
+		protected LinkIsExistFilter(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+		#endregion
 	}
 }

@@ -27,6 +27,7 @@ namespace GALRIRIX.Filters.Interface
 			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
 			NotNullFieldFilter result = new NotNullFieldFilter(parentcloned);
 			result.ValueToCompareWith = this.ValueToCompareWith;
+			result.IsFilled = this.IsFilled;
 			return result;
 		}
 

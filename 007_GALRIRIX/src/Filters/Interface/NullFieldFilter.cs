@@ -25,6 +25,7 @@ namespace GALRIRIX.Filters.Interface
 			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
 			NullFieldFilter result = new NullFieldFilter(parentcloned);
 			result.ValueToCompareWith = this.ValueToCompareWith;
+			result.IsFilled = this.IsFilled;
 			return result;
 		}
 

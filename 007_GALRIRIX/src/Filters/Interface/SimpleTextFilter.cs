@@ -22,7 +22,15 @@ namespace GALRIRIX.Filters.Interface
 			SimpleTextFSpec parentcloned = (SimpleTextFSpec)FieldSpec;
 			SimpleTextFilter result = new SimpleTextFilter(parentcloned);
 			result.ValueToCompareWith = this.ValueToCompareWith;
+			result.IsFilled = this.IsFilled;
 			return result;
 		}
+
+		#region Serialization
+		protected SimpleTextFilter(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
+		#endregion
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Collections;
-using System.Runtime.Serialization.Formatters.Soap;
+using System.Runtime.Serialization.Formatters.Binary;
 using GALRIRIX.Filters.Interface;
 using GALRIRIX.Filters.Common.Zip;
 using log4net;
@@ -194,8 +194,7 @@ namespace GALRIRIX.Filters.UserDefined
                 CreateEmptyUserFilters();
             else
             {
-                m_MemoryStream = new MemoryStream(ZipUtilities.ExtractBytes("userfilters.xml", buffer));
-                Deserialize();
+                FillStreamFromBytes(ZipUtilities.ExtractBytes("userfilters.xml", buffer));
             }
         }
 
@@ -207,7 +206,8 @@ namespace GALRIRIX.Filters.UserDefined
             try
             {
                 m_MemoryStream = new MemoryStream();
-                SoapFormatter sf = new SoapFormatter();
+                // двоичный формат: SoapFormatter под Mono не восстанавливает связанные ISerializable-объекты фильтров
+                BinaryFormatter sf = new BinaryFormatter();
                 sf.Serialize(m_MemoryStream, m_UserFilters);
             }
             catch (Exception e)
@@ -225,7 +225,7 @@ namespace GALRIRIX.Filters.UserDefined
                     if (m_MemoryStream.Length > 0)
                     {
                         m_MemoryStream.Position = 0;
-                        SoapFormatter sf = new SoapFormatter();
+                        BinaryFormatter sf = new BinaryFormatter();
                         m_UserFilters = (Hashtable)sf.Deserialize(m_MemoryStream);
                     }
                 }
@@ -375,8 +375,6 @@ namespace GALRIRIX.Filters.UserDefined
                     m_UserFilters.Add(userfiltertype, new ArrayList());
                 m_MemoryStream = new MemoryStream();
                 Serialize();
-                if (UserFilterFile.Exists)
-                    SaveUserFilterFile();
             }
         }
     }

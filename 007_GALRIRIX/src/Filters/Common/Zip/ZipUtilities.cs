@@ -1,7 +1,8 @@
 /*
  * Packs a byte array into an in-memory zip archive with one named entry, and reads a named entry
  * back out of such an archive. Both methods set SharpZipLib's global DefaultCodePage, which
- * applies to all zip work in the process, before they touch any data. A null input gives null. Any
+ * applies to all zip work in the process, before they touch any data. A null input gives null, and
+ * so does an archive without the named entry. Any
  * exception is passed as text to Alert.Warning and the method then returns null instead of
  * throwing.
  */
@@ -59,7 +60,7 @@ namespace GALRIRIX.Filters.Common.Zip
 				ZipOutStr.Close();
 				ms.Close();
 			
-				return ms.GetBuffer();
+				return ms.ToArray();
 			}
 			catch(Exception e)
 			{
@@ -122,7 +123,7 @@ namespace GALRIRIX.Filters.Common.Zip
 
 				ms.Close();
 			
-				return ms.GetBuffer();
+				return null;
 			}
 			catch(Exception e)
 			{
