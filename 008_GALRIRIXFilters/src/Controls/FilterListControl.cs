@@ -224,7 +224,8 @@ namespace GALRIRIX.Filters.Controls
 		}
 		protected void OnFinalizeView(object sender, System.EventArgs ea)
 		{
-			this.FinalizeViewEvent(this, new EventArgs());
+			if (this.FinalizeViewEvent != null)
+				this.FinalizeViewEvent(this, new EventArgs());
 		}
 		#endregion
 
@@ -316,7 +317,7 @@ namespace GALRIRIX.Filters.Controls
 			// edits made in the store show up.
 			this.listBoxFilters.Items.Clear();
 			ArrayList alUserFilters = this.UserFilter.GetNamedCustomDBFilters(this.UserFilterType);
-			if (alUserFilters != null && this.m_StandartFilters != null)
+			if (alUserFilters != null && this.m_StandartFilters != null && alUserFilters.Count + this.m_StandartFilters.Count > 0)
 			{
 				// Standard names get a "*" prefix in the list, but m_Filters holds the plain
 				// names; FindFilterIndex and FindInStandartFilters strip the prefix again.
@@ -349,8 +350,8 @@ namespace GALRIRIX.Filters.Controls
 			}
 			else
 			{
-				// Reached when the store returns no list for the type; with nothing to act on,
-				// change and delete are disabled and a null filter is reported.
+				// Reached when there are no filters, or the store returns no list for the type; with
+				// nothing to act on, change and delete are disabled and a null filter is reported.
 				this.ChangeFilterButton.Enabled = false;
 				this.DeleteFilterButton.Enabled = false;
 				FilterListSelectEvent(this, new FilterListSelectEventArgs(null, false));
@@ -531,9 +532,10 @@ namespace GALRIRIX.Filters.Controls
 		{
 			NamedCustomDBFilter ff = null;
 			ff = new NamedCustomDBFilter(this.FilterSpecifications, this.GenerateNewFilterName());
-			// ArrayList.Clone makes a shallow copy: the clone gets its own list holding the same
-			// field filter elements. This works for standard filters too, giving an editable copy.
-			ff.FieldFilters = (ArrayList)this.CurrentFilter.FieldFilters.Clone();
+			// The field filter elements are copied too, as for a change, since the value editors
+			// write into the elements they are given; this gives an editable copy of a standard
+			// filter as well.
+			ff.FieldFilters = new NamedCustomDBFilter(this.CurrentFilter).FieldFilters;
 			this.Enabled = false;
 			FilterListEditEvent(this, new FilterListEditEventArgs(ff, FilterAction.CloneFilter, UserFilterState));
 		}

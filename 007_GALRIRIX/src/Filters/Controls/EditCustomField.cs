@@ -1,7 +1,7 @@
 /*
  * Edits a custom-field string filter with a field picker, a compare-variant list and a value box.
  * The spec must be set before the filter item, because the item setter loads the field list from
- * the spec's lookup. The item setter pushes the item's state into the controls. The item getter
+ * the spec's lookup. The item setter pushes the item's state, its field included, into the controls. The item getter
  * writes the controls back into the same item and returns it. Any edit raises FilterChanged with
  * true.
  */
@@ -221,7 +221,7 @@ namespace GALRIRIX.Filters.Controls
 					IList lst = this._metainfo.LookupSpec.PrepareListForCombo(home);
 
 					// This null-Id entry is added first and selected, so the picker starts on no
-					// field. The item's own CustomFieldId is never used to pick an entry.
+					// field, unless an entry holds the item's own CustomFieldId.
 					LookupItem li = new LookupItem(null, "(любое)");
 					comboBoxName.Items.Add(li);
 					comboBoxName.SelectedItem = li;
@@ -229,7 +229,10 @@ namespace GALRIRIX.Filters.Controls
 					foreach (object o in lst)
 					{
 						object ts = this._metainfo.LookupSpec.GetMemberToShowInList(o);
-						comboBoxName.Items.Add(new LookupItem(o, ts.ToString()));
+						li = new LookupItem(o, ts.ToString());
+						comboBoxName.Items.Add(li);
+						if (item.CustomFieldId != null && item.CustomFieldId.PrepareSQLData().Equals(this._metainfo.LookupSpec.GetMemberToSelect(o)))
+							comboBoxName.SelectedItem = li;
 					}
 				}
 			}
