@@ -59,12 +59,12 @@ namespace GALRIRIX.Filters.Controls
 			m_Validator = new ValidationContext();
 			m_Validator.Initialize();
 
-			//Load data to controls
-			DataLoad(item);
-
 			// Set node type
 			m_NodeTag = nodetag;
 			m_Home = home;
+
+			//Load data to controls
+			DataLoad(item);
 		}
 		
 		/// <summary>
@@ -73,8 +73,8 @@ namespace GALRIRIX.Filters.Controls
 		/// <param name="width"></param> 
 		public int ResizeControl(int width) 
 		{
-			// Reload Editor
-			int height = LoadEditor(new Point(0,0), width-20);
+			// Height of the editor
+			int height = m_Editor.ControlHeight;
 
 			// Container
 			groupBoxFilterCondition.Location = new Point(10,10);
@@ -108,6 +108,9 @@ namespace GALRIRIX.Filters.Controls
 			
 			// The filter condition box shows the item's title
 			this.groupBoxFilterCondition.Text = FilterItem.Title;
+
+			// Editor for the item
+			LoadEditor(new Point(0,0), groupBoxFilterCondition.Width);
 		}
 		
 		// Obtain modified filter item
@@ -139,6 +142,7 @@ namespace GALRIRIX.Filters.Controls
 			// Add the new editor to the condition box
 			if (m_Editor != null) 
 			{
+				this.groupBoxFilterCondition.Controls.Clear();
 				// Cast to usercontrol
 				UserControl control = ( (IFieldValueEditor) m_Editor) as UserControl;
 				control.Dock = DockStyle.Fill;

@@ -44,7 +44,7 @@ namespace GALRIRIX.Filters.Controls
             this.comboBoxCompareVariants.Name = "comboBoxCompareVariants";
             this.comboBoxCompareVariants.Size = new System.Drawing.Size(226, 21);
             this.comboBoxCompareVariants.TabIndex = 3;
-            this.comboBoxCompareVariants.TabIndexChanged += new System.EventHandler(this.comboBoxCompareVariants_TabIndexChanged);
+            this.comboBoxCompareVariants.SelectedIndexChanged += new System.EventHandler(this.comboBoxCompareVariants_TabIndexChanged);
             this.comboBoxCompareVariants.SelectedIndexChanged += new System.EventHandler(this.comboBoxCompareVariants_SelectedIndexChanged);
             // 
             // pkrDate1
@@ -150,7 +150,7 @@ namespace GALRIRIX.Filters.Controls
 				comboBoxCompareVariants.Items.Add(CompareVariant.GetName(value));
 			}
 			comboBoxCompareVariants.TabStop = false;
-			comboBoxCompareVariants.SelectedItem = 0;
+			comboBoxCompareVariants.SelectedIndex = 0;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -135,6 +135,7 @@ namespace GALRIRIX.Filters.Controls
 			this.txtValue.Size = new System.Drawing.Size(90, 21);
 			this.txtValue.TabIndex = 1;
 			this.txtValue.Text = "";
+			this.txtValue.TextChanged += new System.EventHandler(this.txtValue_TextChanged);
 			// 
 			// txtValue2
 			// 
@@ -144,6 +145,7 @@ namespace GALRIRIX.Filters.Controls
 			this.txtValue2.Size = new System.Drawing.Size(90, 21);
 			this.txtValue2.TabIndex = 2;
 			this.txtValue2.Text = "";
+			this.txtValue2.TextChanged += new System.EventHandler(this.txtValue2_TextChanged);
 			// 
 			// label1
 			// 
