@@ -80,11 +80,11 @@ namespace Tests.DataLayer
 			Check(new PostRegisterFO(), "", f => home.GetPostRegisters(Spec(f, PostRegisterFO.T)), o => ((IPostRegister)o).NumberRegister,
 				"открыт отправлен", "открыт");
 			// для контрагентов условие пишется отдельно для юр. и физ.лиц
-			Check(new ContragentFO(), "Ром", f => {
+			Check(new ContragentFO(), "ов", f => {
 					QuerySpecificator s = Spec(f, ContragentFO.TL);
 					return home.GetContragents(new ContragentQuerySpecificator(s.wherequery, Spec(f, ContragentFO.TN).wherequery, s.param)); },
 				o => EconomicMember.NameForList((IEconomicMember)o),
-				"Берёза Петров Пётр Ильич Ромашка", "Ромашка", "", "Ромашка", "Берёза Петров Пётр Ильич");
+				"Берёза Петров Пётр Ильич Ромашка", "Петров Пётр Ильич", "Петров Пётр Ильич", "Ромашка", "Берёза Петров Пётр Ильич");
 			Assert.Equal("Все конверты", ((NamedCustomDBFilter)new EnvelopeFO().PredefinedFilters[0]).Name);
 		}
 	}

@@ -40,7 +40,7 @@ namespace Tests.Filters
 					((ISubFilterItem)filter.FieldFilters[i]).GetFromParts(joins, i);
 
 			Assert.Equal("Address.City LIKE :fCity0 and Letter.NameTo LIKE :fNameTo1 and (Letter.Sum BETWEEN :fSum21 AND :fSum22)"
-				+ " and (Letter.Address.City + Letter.Address.ZipCode)=:fAddressCityAddressZipCode3"
+				+ " and concat(Letter.Address.City, Letter.Address.ZipCode)=:fAddressCityAddressZipCode3"
 				+ " and FieldValue_4.FieldId=@FieldId4 and FieldValue_4.Value LIKE @Value4", where.ToString());
 			Assert.Equal(" LEFT JOIN Letter.Address AS Address| LEFT JOIN FieldValue AS FieldValue_4 ON FieldValue_4.LetterId = Letter.LetterId",
 				string.Join("|", (string[])joins.ToArray(typeof(string))));

@@ -48,18 +48,21 @@ namespace GALRIRIX.Filters.Interface
 
         public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
         {
-            StringBuilder sb = new StringBuilder("(");
+            // HQL (parameters marked ':') joins text with concat(), which NHibernate writes for the
+            // database's dialect; SQL Server's own SQL joins it with ' + '.
+            bool hql = FieldSpec.Separator == ":";
+            StringBuilder sb = new StringBuilder(hql ? "concat(" : "(");
             // FieldName may list several columns separated by '%'; each is qualified with the
-            // table name and joined with ' + '. For example, FieldName 'A%B' with table name 't'
-            // gives '(t.A + t.B)'.
+            // table name and joined. For example, FieldName 'A%B' with table name 't'
+            // gives '(t.A + t.B)', or 'concat(t.A, t.B)' in HQL.
             foreach (string s in FieldSpec.FieldName.Split('%')) {
                 sb.Append(FieldSpec.GetTableName(table_number));
                 sb.Append(".");
                 sb.Append(s);
-                sb.Append(" + ");
+                sb.Append(hql ? ", " : " + ");
             }
-            // Drops the trailing ' + ' left by the last loop pass.
-            sb.Remove(sb.Length - 3, 3);
+            // Drops the trailing joiner left by the last loop pass.
+            sb.Remove(sb.Length - 2, 2);
             sb.Append(")");
             // The template takes the column expression as {0} and the parameter name, ParamName
             // followed by number, as {1}.
