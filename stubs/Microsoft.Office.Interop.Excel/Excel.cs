@@ -13,11 +13,11 @@ using System.Runtime.CompilerServices;
 
 namespace Microsoft.Office.Interop.Excel
 {
-	public enum XlFileFormat { xlCSVWindows = 23, xlWorkbookNormal = -4143 }
-	public enum XlSaveAsAccessMode { xlNoChange = 1 }
-	public enum XlCellType { xlCellTypeLastCell = 11 }
-	public enum XlWBATemplate { xlWBATWorksheet = -4167 }
-	public enum Constants { xlCenter = -4108 }
+	public enum XlFileFormat { xlCSVWindows, xlWorkbookNormal }
+	public enum XlSaveAsAccessMode { xlNoChange }
+	public enum XlCellType { xlCellTypeLastCell }
+	public enum XlWBATemplate { xlWBATWorksheet }
+	public enum Constants { xlCenter }
 
 	public interface Application
 	{

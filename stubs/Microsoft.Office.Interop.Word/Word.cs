@@ -12,11 +12,11 @@ using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Word
 {
-	public enum WdViewType { wdNormalView = 1, wdPrintView = 3 }
-	public enum WdSaveFormat { wdFormatDocument = 0 }
-	public enum WdFindWrap { wdFindStop = 0 }
-	public enum WdReplace { wdReplaceAll = 2 }
-	public enum WdFieldType { wdFieldEmpty = -1, wdFieldMergeField = 59 }
+	public enum WdViewType { wdNormalView, wdPrintView }
+	public enum WdSaveFormat { wdFormatDocument }
+	public enum WdFindWrap { wdFindStop }
+	public enum WdReplace { wdReplaceAll }
+	public enum WdFieldType { wdFieldEmpty, wdFieldMergeField }
 
 	public delegate void ApplicationEvents2_DocumentBeforeSaveEventHandler(Document Doc, ref bool SaveAsUI, ref bool Cancel);
 

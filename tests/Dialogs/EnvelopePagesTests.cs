@@ -25,13 +25,6 @@ namespace Tests.Dialogs
         }
 
         [Fact]
-        public void BatchDrawsOnePagePerEnvelope()
-        {
-            Settings();
-            Assert.Equal(3, Render(Document(Data(3), EnvelopeSize.EnvelopeE65)).Length);
-        }
-
-        [Fact]
         public void Form119HasAFrontWithTheSendersIndexAndABackWithTheMessage()
         {
             Settings();

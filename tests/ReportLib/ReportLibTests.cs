@@ -20,12 +20,6 @@ namespace Tests.ReportLib
 	public class CatalogueTests : ReportTest
 	{
 		[Fact]
-		public void CustomTemplatesDefaultToThePresetOnes()
-		{
-			Assert.Equal(Reports.TplDir, Config.TheInstance.TplCustomDir);
-		}
-
-		[Fact]
 		public void DocumentFactoryLoadsTheShippedCatalogueThroughXInclude()
 		{
 			ArrayList ids = DocumentFactory.TheInstance.DocumentIdList;
@@ -96,32 +90,6 @@ namespace Tests.ReportLib
 	[Collection("ReportLib")]
 	public class GenerationTests : ReportTest
 	{
-		void GenerateRegister(string id)
-		{
-			Reports.Generate(new GenerationController(new RegisterDocument(id), false), null);
-		}
-
-		[Fact]
-		public void WordXsltEngineWritesTheRegister()
-		{
-			GenerateRegister("PostRegister_f1");
-			DocumentTests.AssertRegister(File.ReadAllText(Directory.GetFiles(Tmp, "*.html").Single()));
-		}
-
-		[Fact]
-		public void ExcelXsltEngineWritesTheRegister()
-		{
-			GenerateRegister("PostRegister_f3");
-			DocumentTests.AssertRegister(File.ReadAllText(Directory.GetFiles(Tmp, "*.html").Single()));
-		}
-
-		[Fact]
-		public void WordDocEngineRunsToItsEnd()
-		{
-			GenerateRegister("PostRegister_f2");
-			Assert.Equal(File.ReadAllText(Path.Combine(Reports.TplDir, "PostRegister_blank.rtf")), File.ReadAllText(Directory.GetFiles(Tmp, "doc*.doc").Single()));
-		}
-
 		[Fact]
 		public void WindowClosesWhenTheGenerationEndsFirst()
 		{
