@@ -52,7 +52,6 @@ namespace GALRIRIX.Common.DataMap
 		/// </summary>
 		public static int GetValueByCode(Type t, string code)
 		{
-			int i = 0;
 			MemberInfo[] mi = t.GetMembers();
 			foreach (MemberInfo m in mi)
 			{
@@ -61,7 +60,6 @@ namespace GALRIRIX.Common.DataMap
 				{
 					return (int)((FieldInfo)m).GetValue(null);
 				}
-				i++;
 			}
 			return -1;
 		}
@@ -71,7 +69,6 @@ namespace GALRIRIX.Common.DataMap
 		/// </summary>
 		public static int GetValueByDescription(Type t, string description)
 		{
-			int i = 0;
 			MemberInfo[] mi = t.GetMembers();
 			foreach (MemberInfo m in mi)
 			{
@@ -80,7 +77,6 @@ namespace GALRIRIX.Common.DataMap
 				{
 					return (int)((FieldInfo)m).GetValue(null);
 				}
-				i++;
 			}
 			return -1;
 		}
