@@ -51,6 +51,7 @@ namespace GALRIRIX.Filters.Interface
             // HQL (parameters marked ':') joins text with concat(), which NHibernate writes for the
             // database's dialect; SQL Server's own SQL joins it with ' + '.
             bool hql = FieldSpec.Separator == ":";
+            string joiner = hql ? ", " : " + ";
             StringBuilder sb = new StringBuilder(hql ? "concat(" : "(");
             // FieldName may list several columns separated by '%'; each is qualified with the
             // table name and joined. For example, FieldName 'A%B' with table name 't'
@@ -59,10 +60,10 @@ namespace GALRIRIX.Filters.Interface
                 sb.Append(FieldSpec.GetTableName(table_number));
                 sb.Append(".");
                 sb.Append(s);
-                sb.Append(hql ? ", " : " + ");
+                sb.Append(joiner);
             }
             // Drops the trailing joiner left by the last loop pass.
-            sb.Remove(sb.Length - 2, 2);
+            sb.Remove(sb.Length - joiner.Length, joiner.Length);
             sb.Append(")");
             // The template takes the column expression as {0} and the parameter name, ParamName
             // followed by number, as {1}.
