@@ -2,12 +2,15 @@
  * Stand-in for Microsoft Word's interop assembly (Word is a host program, not to be had here): only
  * the members that MSWordEditor calls. A document keeps the text of its file: Open and Add read it,
  * SaveAs writes it. Bookmarks and merge fields are found in that text in their RTF form
- * ({\*\bkmkstart NAME}, {\field{\*\fldinst MERGEFIELD ...}{\fldrslt ...}}); table rows and cells
- * live in memory only. Nothing is shown, converted or laid out.
+ * ({\*\bkmkstart NAME}, {\field{\*\fldinst MERGEFIELD ...}{\fldrslt ...}}), and so are the table
+ * rows that a bookmark holds (\trowd ... \row, each cell ending in \cell): adding or deleting a row and
+ * setting a cell's text change that text. Making the application visible writes the active document
+ * to the file it was opened from, where the user finds it. Nothing is shown, converted or laid out.
  */
 using System;
 using System.Collections;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Word
@@ -33,8 +36,20 @@ namespace Microsoft.Office.Interop.Word
 		public Documents Documents { get; private set; }
 		public Selection Selection { get; private set; }
 		public bool ScreenUpdating { get; set; }
-		public bool Visible { get; set; }
 		internal Document ActiveDocument;
+		private bool _visible;
+
+		// what the user would see: the active document, written to its own file
+		public bool Visible
+		{
+			get { return _visible; }
+			set
+			{
+				_visible = value;
+				if (value && ActiveDocument != null && ActiveDocument.Path != null)
+					ActiveDocument.Write(ActiveDocument.Path);
+			}
+		}
 
 		public event ApplicationEvents2_DocumentBeforeSaveEventHandler DocumentBeforeSave;
 
@@ -73,13 +88,13 @@ namespace Microsoft.Office.Interop.Word
 
 		public Document Open(ref object FileName, ref object ConfirmConversions, ref object ReadOnly, ref object AddToRecentFiles, ref object PasswordDocument, ref object PasswordTemplate, ref object Revert, ref object WritePasswordDocument, ref object WritePasswordTemplate, ref object Format, ref object Encoding, ref object Visible)
 		{
-			return _app.ActiveDocument = new Document(_app, File.ReadAllText(FileName.ToString()));
+			return _app.ActiveDocument = new Document(_app, File.ReadAllText(FileName.ToString()), FileName.ToString());
 		}
 
 		// a new document with the text of the template, if one is named
 		public Document Add(ref object Template, ref object NewTemplate, ref object DocumentType, ref object Visible)
 		{
-			return _app.ActiveDocument = new Document(_app, Template is string ? File.ReadAllText((string)Template) : "");
+			return _app.ActiveDocument = new Document(_app, Template is string ? File.ReadAllText((string)Template) : "", null);
 		}
 	}
 
@@ -87,12 +102,13 @@ namespace Microsoft.Office.Interop.Word
 	{
 		private static Regex _field = new Regex(@"\{\\field\{\\\*\\fldinst ([^{}]*)\}\{\\fldrslt ([^{}]*)\}\}");
 		private ApplicationClass _app;
-		internal string Text;
+		internal string Text, Path;
 
-		internal Document(ApplicationClass app, string text)
+		internal Document(ApplicationClass app, string text, string path)
 		{
 			_app = app;
 			Text = text;
+			Path = path;
 			ActiveWindow = new Window();
 			Bookmarks = new Bookmarks(this);
 		}
@@ -128,9 +144,15 @@ namespace Microsoft.Office.Interop.Word
 		{
 			if (_app.BeforeSave(this))
 			{
-				File.WriteAllText(FileName.ToString(), Text);
+				Write(FileName.ToString());
 				Saved = true;
 			}
+		}
+
+		// an RTF file keeps what is not ASCII as \uN? escapes
+		internal void Write(string path)
+		{
+			File.WriteAllText(path, Text.StartsWith("{\\rtf") ? Regex.Replace(Text, @"[^\x00-\x7F]", m => "\\u" + (short)m.Value[0] + "?") : Text);
 		}
 
 		// closes without saving
@@ -172,17 +194,15 @@ namespace Microsoft.Office.Interop.Word
 		}
 	}
 
-	// the range of a bookmark is the text between its start and end marks
+	// the range of a bookmark is the text between its start and end marks, wherever they are when it changes
 	public class Bookmark
 	{
 		internal Bookmark(Document doc, string name)
 		{
 			string mark = "{\\*\\bkmkstart " + name + "}";
-			int start = doc.Text.IndexOf(mark) + mark.Length;
-			int end = doc.Text.IndexOf("{\\*\\bkmkend " + name + "}", start);
-			if (end < 0)
-				end = start;
-			Range = new Range(doc.Text.Substring(start, end - start), v => doc.Replace(start, end, v));
+			Func<int> start = () => doc.Text.IndexOf(mark) + mark.Length;
+			Func<int> end = () => Math.Max(doc.Text.IndexOf("{\\*\\bkmkend " + name + "}", start()), start());
+			Range = new Range(doc.Text.Substring(start(), end() - start()), v => doc.Replace(start(), end(), v));
 		}
 
 		public Range Range { get; private set; }
@@ -197,12 +217,22 @@ namespace Microsoft.Office.Interop.Word
 		{
 			_text = text;
 			_set = set;
-			Rows = new Rows();
+			Rows = new Rows(this, text);
 		}
 
+		// the text of a range of table rows is each cell's text followed by the end-of-cell mark
 		public string Text
 		{
-			get { return _text; }
+			get
+			{
+				if (Rows.Count == 0)
+					return _text;
+				StringBuilder text = new StringBuilder();
+				for (int r = 1; r <= Rows.Count; r++)
+					for (int c = 1; c <= Rows.Item(r).Cells.Count; c++)
+						text.Append(Rows.Item(r).Cells.Item(c).Text).Append("\r\a");
+				return text.ToString();
+			}
 			set
 			{
 				if (_set != null)
@@ -269,9 +299,28 @@ namespace Microsoft.Office.Interop.Word
 		}
 	}
 
+	// the rows of a range in RTF (\trowd, the cells' definitions, each cell's content ending in \cell, then \row);
+	// a change writes them all back into the range
 	public class Rows
 	{
+		private static Regex _row = new Regex(@"\\trowd.*?\\row(?![a-z])", RegexOptions.Singleline);
+		private Range _range;
+		private string _head, _tail;
 		private ArrayList _rows = new ArrayList();
+
+		internal Rows(Range range, string rtf)
+		{
+			_range = range;
+			MatchCollection rows = _row.Matches(rtf);
+			int end = 0;
+			for (int i = 0; i < rows.Count; i++)
+			{
+				end = rows[i].Index + rows[i].Length;
+				_rows.Add(new Row(this, rtf.Substring(rows[i].Index, (i + 1 < rows.Count ? rows[i + 1].Index : end) - rows[i].Index)));
+			}
+			_head = rows.Count > 0 ? rtf.Substring(0, rows[0].Index) : "";
+			_tail = rtf.Substring(end);
+		}
 
 		public int Count
 		{
@@ -283,31 +332,58 @@ namespace Microsoft.Office.Interop.Word
 			return (Row)_rows[Index - 1];
 		}
 
-		// appends a row as wide as the first
+		// appends a row made like the first, with empty cells
 		public Row Add(ref object BeforeRow)
 		{
-			Row row = new Row(this, Count > 0 ? Item(1).Cells.Count : 0);
+			Row row = new Row(this, Item(1).Rtf(true));
 			_rows.Add(row);
+			Changed();
 			return row;
 		}
 
 		internal void Remove(Row row)
 		{
 			_rows.Remove(row);
+			Changed();
+		}
+
+		internal void Changed()
+		{
+			StringBuilder rtf = new StringBuilder(_head);
+			foreach (Row row in _rows)
+				rtf.Append(row.Rtf(false));
+			_range.Text = rtf.Append(_tail).ToString();
 		}
 	}
 
 	public class Row
 	{
+		private static Regex _cell = new Regex(@"((?:\\(?!cell(?![a-z]))[a-z]+-?\d* ?)*)(.*?)\\cell(?![a-z])", RegexOptions.Singleline);
 		private Rows _rows;
+		private string _tail;
 
-		internal Row(Rows rows, int cells)
+		internal Row(Rows rows, string rtf)
 		{
 			_rows = rows;
-			Cells = new Cells(cells);
+			Cells = new Cells();
+			int end = 0;
+			foreach (Match m in _cell.Matches(rtf))
+			{
+				Cells.Add(new Cell(rows, m.Groups[1].Value, m.Groups[2].Value));
+				end = m.Index + m.Length;
+			}
+			_tail = rtf.Substring(end);
 		}
 
 		public Cells Cells { get; private set; }
+
+		internal string Rtf(bool empty)
+		{
+			StringBuilder rtf = new StringBuilder();
+			for (int i = 1; i <= Cells.Count; i++)
+				rtf.Append(Cells.Item(i).Format).Append(empty ? "" : Cells.Item(i).Text).Append("\\cell");
+			return rtf.Append(_tail).ToString();
+		}
 
 		public void Delete()
 		{
@@ -317,29 +393,41 @@ namespace Microsoft.Office.Interop.Word
 
 	public class Cells
 	{
-		private Cell[] _cells;
-
-		internal Cells(int count)
-		{
-			_cells = new Cell[count];
-			for (int i = 0; i < count; i++)
-				_cells[i] = new Cell();
-		}
+		private ArrayList _cells = new ArrayList();
 
 		public int Count
 		{
-			get { return _cells.Length; }
+			get { return _cells.Count; }
 		}
 
 		public Cell Item(int Index)
 		{
-			return _cells[Index - 1];
+			return (Cell)_cells[Index - 1];
+		}
+
+		internal void Add(Cell cell)
+		{
+			_cells.Add(cell);
 		}
 	}
 
+	// a cell's content: the control words that open it, then its text
 	public class Cell
 	{
-		public Range Range { get; private set; } = new Range("", null);
+		private Rows _rows;
+		internal string Format, Text;
+
+		internal Cell(Rows rows, string format, string text)
+		{
+			_rows = rows;
+			Format = format;
+			Text = text;
+		}
+
+		public Range Range
+		{
+			get { return new Range(Text, v => { Text = v; _rows.Changed(); }); }
+		}
 	}
 
 	public class Selection

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Contact.Interface;
 using GALRIRIX.ReportLib;
 using PrintEnvelopePro;
@@ -52,10 +53,15 @@ namespace Tests.LetterReports
 		}
 
 		[Fact]
-		public void WordDocEngineRunsToItsEnd()
+		public void WordDocEngineFillsTheBlankWithTheRegisterAndARowPerLetter()
 		{
 			Generate(Documents.REGISTER_F2);
-			Assert.Single(Directory.GetFiles(tmp, "doc*.doc"));
+			// the document that Word shows, its RTF escapes read back
+			string rtf = Regex.Replace(File.ReadAllText(Directory.GetFiles(tmp, "doc*.doc").Single()), @"\\u(-?\d+)\?", m => ((char)short.Parse(m.Groups[1].Value)).ToString());
+			DocumentTests.AssertRegister(rtf);
+			foreach (string[] l in Reports.Register.Letters)
+				Assert.Single(Regex.Matches(rtf, Regex.Escape($"\\intbl {l[0]}\\cell\\intbl {l[1]}\\cell\\intbl {l[2]}\\cell\\row")));
+			Assert.DoesNotContain("[LETTER_", rtf);
 		}
 	}
 }
