@@ -1,4 +1,9 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Printing;
+using System.Text;
+using System.Text.RegularExpressions;
 using Dialogs;
 using Xunit;
 using static PrintEnvelope.PrintEnvelope;
@@ -72,6 +77,22 @@ namespace Tests.Dialogs
             Assert.Equal(0, Count(left, Ink, 0f, 0.6f, 1f, 1f));
             Assert.Equal(0, Count(right, Ink, 0f, 0f, 1f, 0.4f));
             Assert.True(Count(right, Ink, 0f, 0.6f, 1f, 1f) > 100);
+        }
+
+        [Fact]
+        public void C4EnvelopeIsPrintedWholeOnThePrintersC4Paper()
+        {
+            Settings();
+            PrintEnvelopeData[] data = Data(1);
+            data[0].ToName = "ООО Ромашка и партнёры";
+            PrintDocument document = Document(data, EnvelopeSize.EnvelopeC4);
+            document.PrintController = new StandardPrintController();
+            DateTime start = DateTime.UtcNow;
+            document.Print();
+
+            // the recipient, on the right of the envelope, is not cut off by the sheet's edge
+            Process pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "\"" + WaitForPdf(start) + "\" -") { RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8, UseShellExecute = false });
+            Assert.Contains("ОООРомашкаипартнёры", Regex.Replace(pdftotext.StandardOutput.ReadToEnd(), @"\s", ""));
         }
 
         [Fact]

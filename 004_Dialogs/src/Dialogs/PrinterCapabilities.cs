@@ -69,11 +69,13 @@ namespace Dialogs
 
         #endregion
 
+        // A printer's paper matches within half a millimetre (2 hundredths of an inch): drivers round
+        // millimetre sizes to whole points, and Mono truncates them to hundredths of an inch
         public static System.Drawing.Printing.PaperSize FindMatchingPaperSize(System.Drawing.Printing.PaperSize paperSize,
             System.Drawing.Printing.PrinterSettings.PaperSizeCollection collection)
         {
             foreach (PaperSize potentialPaper in collection)
-                if (potentialPaper.Width == paperSize.Width && potentialPaper.Height == paperSize.Height)
+                if (Math.Abs(potentialPaper.Width - paperSize.Width) <= 2 && Math.Abs(potentialPaper.Height - paperSize.Height) <= 2)
                     return potentialPaper;
 
             return null;
