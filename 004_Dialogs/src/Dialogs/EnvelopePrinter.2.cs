@@ -14,7 +14,7 @@ namespace Dialogs
 
             // Уведомления ф.119 печатаются на своём бланке, по две страницы (лицевая и оборотная) на адресата
             PaperSize paper = e.PageSettings.PaperSize;
-            optionFlag = paper.Width == PrintEnvelope.PrintEnvelope.Form119Size.Width && paper.Height == PrintEnvelope.PrintEnvelope.Form119Size.Height;
+            optionFlag = PrinterCapabilities.PaperSizesMatch(paper, PrintEnvelope.PrintEnvelope.Form119Size);
             int pagesPerData = optionFlag ? 2 : 1;
             int sizeIndex = optionFlag ? (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.Form119 : (int)EnvelopeSettings.GetInstance().envelopeSize;
             currentData = dataArray[currentPage / pagesPerData];

@@ -71,11 +71,16 @@ namespace Dialogs
 
         // A printer's paper matches within half a millimetre (2 hundredths of an inch): drivers round
         // millimetre sizes to whole points, and Mono truncates them to hundredths of an inch
+        public static bool PaperSizesMatch(PaperSize paper, PaperSize wanted)
+        {
+            return Math.Abs(paper.Width - wanted.Width) <= 2 && Math.Abs(paper.Height - wanted.Height) <= 2;
+        }
+
         public static System.Drawing.Printing.PaperSize FindMatchingPaperSize(System.Drawing.Printing.PaperSize paperSize,
             System.Drawing.Printing.PrinterSettings.PaperSizeCollection collection)
         {
             foreach (PaperSize potentialPaper in collection)
-                if (Math.Abs(potentialPaper.Width - paperSize.Width) <= 2 && Math.Abs(potentialPaper.Height - paperSize.Height) <= 2)
+                if (PaperSizesMatch(potentialPaper, paperSize))
                     return potentialPaper;
 
             return null;
