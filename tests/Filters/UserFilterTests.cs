@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
 using GALRIRIX.Filters.Common;
@@ -77,6 +79,19 @@ namespace Tests.Filters
 			NamedCustomDBFilter copy = new NamedCustomDBFilter(Loaded(0));
 			Assert.Equal(S.Describe(filter), S.Describe(copy));
 			Assert.Equal(5, copy.CustomItemCount);
+		}
+
+		[Fact]
+		public void FilterDataHoldingOtherObjectsGivesEmptyFilters()
+		{
+			S.Fresh();
+			MemoryStream data = new MemoryStream();
+			new BinaryFormatter().Serialize(data, new Hashtable { { "Letters", new ArrayList { new StringBuilder("не фильтр") } } });
+			bool warned = false;
+			using (S.WhenShown(S.IsMessageBox, f => { warned = true; f.DialogResult = DialogResult.OK; }))
+				UserFilter.Instance.FillStreamFromBytes(data.ToArray());
+			Assert.True(warned);
+			Assert.Equal(0, UserFilter.Instance.FilterCount("Letters"));
 		}
 
 		[Fact]

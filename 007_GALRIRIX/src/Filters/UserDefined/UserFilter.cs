@@ -226,6 +226,7 @@ namespace GALRIRIX.Filters.UserDefined
                     {
                         m_MemoryStream.Position = 0;
                         BinaryFormatter sf = new BinaryFormatter();
+                        sf.Binder = new UserFilterBinder();
                         m_UserFilters = (Hashtable)sf.Deserialize(m_MemoryStream);
                     }
                 }
@@ -346,7 +347,8 @@ namespace GALRIRIX.Filters.UserDefined
         public virtual void RemoveFilter(string userfiltertype, string filtername)
         {
             ArrayList fs = (ArrayList)m_UserFilters[userfiltertype];
-            fs.Remove(GetFilterByName(userfiltertype, filtername));
+            if (fs != null)
+                fs.Remove(GetFilterByName(userfiltertype, filtername));
         }
                 
         /// <summary>
@@ -375,6 +377,28 @@ namespace GALRIRIX.Filters.UserDefined
                     m_UserFilters.Add(userfiltertype, new ArrayList());
                 m_MemoryStream = new MemoryStream();
                 Serialize();
+            }
+        }
+
+        /// <summary>
+        /// Типы, восстанавливаемые из данных фильтров: классы программы и ее библиотек, а из сборок
+        /// платформы только перечисления, простые значения и коллекции, в которых лежат фильтры
+        /// и значения их условий
+        /// </summary>
+        private class UserFilterBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, true);
+                Type t = type;
+                while (t.HasElementType)
+                    t = t.GetElementType();
+                if ((t.Assembly != typeof(object).Assembly && !t.Assembly.GlobalAssemblyCache) || t.IsEnum || t.IsPrimitive
+                    || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid)
+                    || t == typeof(Hashtable) || t == typeof(ArrayList) || t.FullName == "System.UnitySerializationHolder"
+                    || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)))
+                    return type;
+                throw new System.Runtime.Serialization.SerializationException("Тип не относится к пользовательским фильтрам: " + typeName);
             }
         }
     }
