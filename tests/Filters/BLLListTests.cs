@@ -58,6 +58,22 @@ namespace Tests.Filters
 		}
 
 		[Fact]
+		public void AddsAreReportedAndARepeatedRemovalIsSkippedOnCommit()
+		{
+			Letter a = new Letter { Name = "A" }, b = new Letter { Name = "B" };
+			BLLList list = new BLLList(typeof(Letter), true);
+			string events = "";
+			list.ListChanged += delegate(object s, ListChangedEventArgs e) { events += e.ListChangedType + "" + e.NewIndex + " "; };
+			list.Add(a);
+			list.Add(b);
+			a.NotifyDelete();
+			a.NotifyDelete();
+			list.CommitEvents();
+			Assert.Equal("B", Names(list));
+			Assert.Equal("ItemAdded0 ItemAdded1 ItemDeleted0 ", events);
+		}
+
+		[Fact]
 		public void FilterListReportsAddedAndRemovedFilters()
 		{
 			FilterList list = new FilterList();

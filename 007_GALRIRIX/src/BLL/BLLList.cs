@@ -152,6 +152,8 @@ namespace GALRIRIX.BLL
 				_deltas.Add(new DeltaDelete(-1, o));
 			} else {
 				int index = this.IndexOf(o);
+				if (index < 0)
+					return;
 				_deltas.Add(new DeltaDelete(index, o));
 				base.RemoveAt(index);
 				if (ListChanged != null) {
@@ -168,6 +170,9 @@ namespace GALRIRIX.BLL
 				for (int i = 0; i < _deltas.Count; i++) {
 					DeltaDelete dd = (DeltaDelete) _deltas[i];
 					int index = this.IndexOf(dd._item);
+					// удаленный дважды или отсутствующий в списке элемент пропускается
+					if (index < 0)
+						continue;
 					base.RemoveAt(index);
 					if (this.ListChanged != null) {
 						ListChanged(this, new ListChangedEventArgs(
@@ -197,12 +202,23 @@ namespace GALRIRIX.BLL
 
 		/// <summary>
 		/// Items must be BaseWrapper instances: anything else gives null from the as cast, and link
-		/// then throws. Linking happens before the add so the item can later remove itself.
+		/// then throws. Linking happens before the add so the item can later remove itself. Bound
+		/// controls are told of the new item through ListChanged.
 		/// </summary>
 		public void Add(object o) {
 			BaseWrapper bl = o as BaseWrapper;
 			bl.link(this);
-			base.Add(o);
+			int index = base.Add(o);
+			if (this.ListChanged != null) {
+				ListChanged(this, new ListChangedEventArgs(
+					ListChangedType.ItemAdded, index));
+			}
+		}
+
+		// IList.Add (привязка данных) добавляет через Add этого класса, а не ArrayList.Add
+		int IList.Add(object o) {
+			Add(o);
+			return this.Count - 1;
 		}
 	}
 
