@@ -224,6 +224,7 @@ namespace GALRIRIX.Filters.Controls
 					// This null-Id entry is added first and selected, so the picker starts on no
 					// field, unless an entry holds the item's own CustomFieldId.
 					LookupItem li = new LookupItem(null, "(любое)");
+					comboBoxName.Items.Clear();
 					comboBoxName.Items.Add(li);
 					comboBoxName.SelectedItem = li;
 					

@@ -270,7 +270,6 @@ namespace GALRIRIX.Filters.Controls
 		public void ValidateControls(ValidationContext context)
 		{
             context.ValidateRequired(txtDate1);
-            context.ValidateRequired(txtDate2);
 			context.ValidateDate(txtDate1);
             // The flag reads context.Validated straight after the checks on txtDate1; when it is
             // set, txtDate1 is put first in tab order.
@@ -278,6 +277,7 @@ namespace GALRIRIX.Filters.Controls
             if( date1HaveError ) {
                 SetTabControl(true);
             }
+            context.ValidateRequired(txtDate2);
             context.ValidateDate(txtDate2);
             // txtDate2 moves ahead in tab order only when txtDate1 passed and txtDate2 failed, so
             // the box with the first error gets tab index 1.
