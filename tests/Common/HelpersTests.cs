@@ -75,6 +75,21 @@ namespace Tests.Common
 			Assert.Equal("Name = ? AND Sent > ?", DBConverters.ConvertSQLWhereToOdbc("Name = @Name AND Sent > @Sent", parameters));
 		}
 
+		[Fact]
+		public void ParameterWhoseNameStartsAnotherLeavesThatOneWhole()
+		{
+			ArrayList parameters = new ArrayList();
+			parameters.Add(new SqlParameter("@Id", 1));
+			parameters.Add(new SqlParameter("@IdParent", 2));
+			Assert.Equal("Id = ? AND IdParent = ?", DBConverters.ConvertSQLWhereToOdbc("Id = @Id AND IdParent = @IdParent", parameters));
+		}
+
+		[Fact]
+		public void CyrillicStringsOfOneLengthHashApart()
+		{
+			Assert.NotEqual(SystemUtils.ComputeHashValue("Иванов"), SystemUtils.ComputeHashValue("Петров"));
+		}
+
 		class Prefix : IWrapper
 		{
 			string text;

@@ -8,6 +8,7 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Collections;
 using System.Data.Odbc;
+using System.Text.RegularExpressions;
 
 namespace GALRIRIX.Common {
 	/// <summary>
@@ -53,9 +54,10 @@ namespace GALRIRIX.Common {
 
 			foreach(SqlParameter sqlprm in sqlparams)
 			{
-				// Replaces every occurrence as a plain substring, one parameter at a time. With
-				// '@a' and '@b', 'x = @a OR y = @b' becomes 'x = ? OR y = ?'.
-				retWhere = retWhere.Replace(sqlprm.ParameterName.ToString(), "?");
+				// Replaces every occurrence of the whole name, one parameter at a time; a longer
+				// name that starts with it is left for its own parameter. With '@a' and '@ab',
+				// 'x = @a OR y = @ab' becomes 'x = ? OR y = ?'.
+				retWhere = Regex.Replace(retWhere, Regex.Escape(sqlprm.ParameterName.ToString()) + @"(?!\w)", "?");
 			}
 
 			return retWhere;

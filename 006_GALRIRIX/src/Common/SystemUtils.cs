@@ -46,7 +46,8 @@ namespace GALRIRIX.Common
 					{
 						case 0: return (int)WindowsVersion.Windows95;
 						case 10:
-							if ((os.Version.Revision.ToString()) == "2222A")
+							// Second Edition is 4.10.2222 A; on 9x the build number is the low word.
+							if ((os.Version.Build & 0xFFFF) == 2222)
 								return (int)WindowsVersion.Windows98SE;
 							else
 								return (int)WindowsVersion.Windows98;
@@ -83,7 +84,7 @@ namespace GALRIRIX.Common
 		{
 			//Create a byte array from source data.
 			//Вычисляем хеш на основе хеш функции MD5
-			byte[] arrSource = System.Text.Encoding.ASCII.GetBytes(sSourceData);
+			byte[] arrSource = System.Text.Encoding.UTF8.GetBytes(sSourceData);
 			byte[] arrHash = new MD5CryptoServiceProvider().ComputeHash(arrSource);
 			return ByteArrayToString(arrHash);
 		}
