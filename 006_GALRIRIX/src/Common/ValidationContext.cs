@@ -67,11 +67,13 @@ namespace GALRIRIX.Common
 		{
 			System.Text.StringBuilder stb = new System.Text.StringBuilder();
 			String sParent;
+			ArrayList parents = new ArrayList();
 			foreach (Control ctl in _controls)
 			{
 				sParent = ctl.Parent.Tag == null? "":ctl.Parent.Tag.ToString();
-				if (stb.ToString().IndexOf(sParent) < 0 && sParent != "")
+				if (!parents.Contains(sParent) && sParent != "")
 				{
+					parents.Add(sParent);
 					stb.Append(ParentTab).Append(sParent).Append(":\n");
 				}
 				stb.Append(CtlTab).Append(ctl.Tag.ToString()).Append("\n");
@@ -670,7 +672,7 @@ namespace GALRIRIX.Common
 			if (ctl.Text == string.Empty)
 				return;
 
-			Regex r = new Regex(@"((\(\d{3}\) ?)|(\d{3}-))?\d{3}-\d{4}");
+			Regex r = new Regex(@"^((\(\d{3}\) ?)|(\d{3}-))?\d{3}-\d{4}$");
 			if (!r.IsMatch(ctl.Text))
 				MarkError(ctl, "Неправильный формат телефонного номера");
 		}

@@ -42,7 +42,8 @@ namespace GALRIRIX.Common
 			WinAPI.WIN32_FIND_DATA findData = new WinAPI.WIN32_FIND_DATA();
 			IntPtr findHandle = WinAPI.FindFirstFile( Path.Combine(FolderName,"*.*"), out findData );
 
-			if ( !findHandle.Equals(IntPtr.Zero) )
+			// A failed search returns INVALID_HANDLE_VALUE (-1).
+			if ( !findHandle.Equals(IntPtr.Zero) && !findHandle.Equals(new IntPtr(-1)) )
 			{
 				try
 				{

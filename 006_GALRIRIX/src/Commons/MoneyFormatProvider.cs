@@ -44,6 +44,8 @@ namespace GALRIRIX.Commons
             }
             else if (argToBeFormatted == null)
                 return string.Empty;
+            else if (argToBeFormatted is IFormattable)
+                return ((IFormattable)argToBeFormatted).ToString(formatString, System.Globalization.CultureInfo.CurrentCulture);
             else
                 return argToBeFormatted.ToString();
         }
