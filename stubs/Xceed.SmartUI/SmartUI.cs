@@ -114,6 +114,11 @@ namespace Xceed.SmartUI.Controls.ToolBar
 	public class CheckTool : SmartItem
 	{
 		public CheckTool() : base(new ToolStripButton { CheckOnClick = true }) {}
+		public bool Checked
+		{
+			get { return ((ToolStripButton)strip).Checked; }
+			set { ((ToolStripButton)strip).Checked = value; }
+		}
 	}
 
 	public class MenuTool : SmartItem

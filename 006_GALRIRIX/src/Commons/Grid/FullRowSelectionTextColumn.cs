@@ -110,6 +110,7 @@ namespace GALRIRIX.Commons.Grid
                                         break;
                                 }
                                 g.DrawString(text_to_display.Substring(0, char_to_show), font, foreBrush, bounds, CellStringFormat);
+                                CellStringFormat.Dispose();
                             }
                         }
                         catch (Exception ex)

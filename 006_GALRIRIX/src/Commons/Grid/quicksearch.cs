@@ -72,7 +72,9 @@ namespace GALRIRIX.Commons.Grid
             {
                 foreach (ColumnManagerCell cell in m_ColumnManager.Cells)
                 {
+                    cell.Click -= m_CancelSearch;	// обработчик вешается один раз
                     cell.Click += m_CancelSearch;
+                    cell.VisibleChanged -= m_CancelSearch;
                     cell.VisibleChanged += m_CancelSearch;
                 }
             }
@@ -101,7 +103,9 @@ namespace GALRIRIX.Commons.Grid
                 // Вешаем обработчики событий
                 foreach (Column c in m_GridControl.Columns)
                 {
+                    c.WidthChanged -= m_CancelSearch;
                     c.WidthChanged += m_CancelSearch;
+                    c.VisibleIndexChanged -= m_CancelSearch;
                     c.VisibleIndexChanged += m_CancelSearch;
                 }
 
@@ -117,10 +121,10 @@ namespace GALRIRIX.Commons.Grid
 
         private void Search()   // Осуществить быстрый поиск
         {
+            ClearSearchResult();    // Очищаем результаты предыдущего поиска
+
             if (m_TextBoxSearch.Text.Trim() == string.Empty)
                 return;
-
-            ClearSearchResult();    // Очищаем результаты предыдущего поиска
 
             foreach (DataRow r in m_GridControl.DataRows)
             {

@@ -150,13 +150,17 @@ namespace GALRIRIX.Common.UI.Helpers
         /// </summary>
         public static void ChangeEnabledAndChecket(SmartToolBar toolBar, IView view)
         {
-            // At the top level only Enabled is set. Checked is set only for nested entries, by the
-            // item overload.
+            // Nested entries are set by the item overload.
             foreach (SmartItem titem in toolBar.Items)
             {
                 if (titem.Tag is Action)
                 {
                     titem.Enabled = view.Controller.EnabledCommand((titem.Tag as Action).Command);
+                    // SetUpToolBar builds top-level Checked actions as CheckTool.
+                    if ((titem.Tag as Action).ActionType == ActionTypes.Checked)
+                    {
+                        ((titem as CheckTool)).Checked = view.Controller.CheckedCommand((titem.Tag as Action).Command);
+                    }
                 }
                 if (titem.Items.Count > 0)
                 {
