@@ -14,7 +14,8 @@ namespace xls2xml_wizard
 	{
 		private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-		public static void WorksheetToDataTable(ref Excel.Application exapp, string FileName, Excel.Workbook exwb, int WorksheetIndex, DataTable dt)
+		// the workbook is reopened and read once more after a failure (retried is then true); a second failure is thrown
+		public static void WorksheetToDataTable(ref Excel.Application exapp, string FileName, Excel.Workbook exwb, int WorksheetIndex, DataTable dt, bool retried = false)
 		{
 			Excel.Worksheet XLSworksheet;
 			XLSworksheet = (Excel.Worksheet) exwb.Worksheets.get_Item(WorksheetIndex);
@@ -22,6 +23,7 @@ namespace xls2xml_wizard
 			int intWorksheetRows = XLSworksheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell, System.Type.Missing).Row;
 			int intWorksheetCols = XLSworksheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell, System.Type.Missing).Column;
 			UsedRangeOnWorksheet = XLSworksheet.get_Range("A1", ColNoToName(intWorksheetCols) + Convert.ToString(intWorksheetRows));
+			int intTableRows = dt.Rows.Count, intTableCols = dt.Columns.Count;
 			try
 			{
 				if (intWorksheetRows <= 1 && intWorksheetCols <= 1) // a single cell holds a simple value (string, int, float)
@@ -54,8 +56,12 @@ namespace xls2xml_wizard
 			catch (Exception e)
 			{
 				logger.Error("Exception thrown from method WorksheetToDataTable", e);
+				// the rows and columns added by the failed attempt are taken out again
+				while (dt.Rows.Count > intTableRows) dt.Rows.RemoveAt(intTableRows);
+				while (dt.Columns.Count > intTableCols) dt.Columns.RemoveAt(intTableCols);
+				if (retried) throw;
 				logger.Warn("new Excel.ApplicationClass()");
-				WorksheetToDataTable(ref exapp, FileName, OpenWorkbook(ref exapp, FileName), WorksheetIndex, dt);
+				WorksheetToDataTable(ref exapp, FileName, OpenWorkbook(ref exapp, FileName), WorksheetIndex, dt, true);
 			}
 		}
 
@@ -91,7 +97,8 @@ namespace xls2xml_wizard
 			return ColName;
 		}
 
-		public static void SheetNamesToComboBox(ref Excel.Application exapp, string FileName, Excel.Workbook exwb, ComboBox cmbx)
+		// retried as WorksheetToDataTable
+		public static void SheetNamesToComboBox(ref Excel.Application exapp, string FileName, Excel.Workbook exwb, ComboBox cmbx, bool retried = false)
 		{
 			try
 			{
@@ -105,12 +112,14 @@ namespace xls2xml_wizard
 			catch (Exception e)
 			{
 				logger.Error("Exception thrown from method SheetNamesToComboBox", e);
+				if (retried) throw;
 				logger.Warn("new Excel.ApplicationClass()");
-				SheetNamesToComboBox(ref exapp, FileName, OpenWorkbook(ref exapp, FileName), cmbx);
+				SheetNamesToComboBox(ref exapp, FileName, OpenWorkbook(ref exapp, FileName), cmbx, true);
 			}
 		}
 
-		public static Excel.Workbook OpenWorkbook(ref Excel.Application exapp, string FileName)
+		// an existing file that fails to open is opened once more in a new Excel (retried is then true); a second failure is thrown
+		public static Excel.Workbook OpenWorkbook(ref Excel.Application exapp, string FileName, bool retried = false)
 		{
 			try
 			{
@@ -136,9 +145,16 @@ namespace xls2xml_wizard
 
 				if (System.IO.File.Exists(FileName))
 				{
+					if (retried) throw;
+					// the old Excel is quit, if it still answers
+					try
+					{
+						exapp.Quit();
+					}
+					catch (Exception) {}
 					exapp = new Excel.ApplicationClass();
 					exapp.DisplayAlerts = false;
-					return OpenWorkbook(ref exapp, FileName);
+					return OpenWorkbook(ref exapp, FileName, true);
 				}
 				else
 				{
@@ -148,7 +164,8 @@ namespace xls2xml_wizard
 			}
 		}
 
-		public static void DataTableToXLSfile(ref Excel.Application exapp, string OriginalFileName, string FileName, Excel.Workbook exwb, int WorksheetIndex, DataTable EcoMembDataTable, int firstline)
+		// retried as WorksheetToDataTable
+		public static void DataTableToXLSfile(ref Excel.Application exapp, string OriginalFileName, string FileName, Excel.Workbook exwb, int WorksheetIndex, DataTable EcoMembDataTable, int firstline, bool retried = false)
 		{
 			try
 			{
@@ -218,8 +235,9 @@ namespace xls2xml_wizard
 			catch (Exception e)
 			{
 				logger.Error("Exception thrown from method DataTableToXLSfile", e);
+				if (retried) throw;
 				logger.Warn("new Excel.ApplicationClass()");
-				DataTableToXLSfile(ref exapp, OriginalFileName, FileName, OpenWorkbook(ref exapp, OriginalFileName), WorksheetIndex, EcoMembDataTable, firstline);
+				DataTableToXLSfile(ref exapp, OriginalFileName, FileName, OpenWorkbook(ref exapp, OriginalFileName), WorksheetIndex, EcoMembDataTable, firstline, true);
 			}
 		}
 	}

@@ -23,6 +23,7 @@ namespace Microsoft.Office.Interop.Excel
 	{
 		Workbooks Workbooks { get; }
 		bool DisplayAlerts { get; set; }
+		void Quit();
 	}
 
 	public class ApplicationClass : Application

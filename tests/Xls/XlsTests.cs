@@ -78,6 +78,25 @@ namespace Tests.Xls
 			Assert.Equal(Copy, File.ReadAllLines(copy));
 		}
 
+		// a fault that lasts is thrown after one retry; the table keeps only what it was given
+		[Fact]
+		public void LastingFaultInReadingIsThrownAfterOneRetry()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Код", typeof(int));
+			Assert.ThrowsAny<ArgumentException>(() => XLSrw.WorksheetToDataTable(ref App, FileName, XLSrw.OpenWorkbook(ref App, FileName), 1, table));
+			Assert.Equal(new[] { "Код" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+			Assert.Empty(table.Rows);
+		}
+
+		[Fact]
+		public void TableShorterThanTheSheetIsThrownAfterOneRetry()
+		{
+			DataTable members = Members();
+			members.Rows.RemoveAt(2);
+			Assert.Throws<IndexOutOfRangeException>(() => XLSrw.DataTableToXLSfile(ref App, FileName, Path.Combine(Dir, "копия.csv"), XLSrw.OpenWorkbook(ref App, FileName), 1, members, 2));
+		}
+
 		[Fact]
 		public void ExcelIsStartedAndTheWorkbookReopenedWhenMissing()
 		{
