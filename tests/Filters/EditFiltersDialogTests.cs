@@ -114,6 +114,20 @@ namespace Tests.Filters
 			Assert.Equal("Имя получателя начинается с 'Петров'", S.Describe(saved));
 		}
 
+		// неверное значение: предупреждение, диалог условия остается открытым для исправления
+		[Fact]
+		public void ConditionDialogStaysOpenOnAnInvalidValue()
+		{
+			Open(null);
+			Click(dialog, "AddFilterButton");
+			bool warned = false;
+			using (S.WhenShown(S.IsMessageBox, m => { warned = true; m.DialogResult = DialogResult.OK; }))
+			using (S.WhenShown(f => f is FilterConditionDialog && warned, f => { S.Find<TextBox>(f, "txtValue").Text = "7"; Click(f, "buttonAddCondition"); }))
+				Condition("buttonAddCondition", "Сумма", e => S.Find<TextBox>(e, "txtValue").Text = "семь");
+			Assert.Equal(new[] { "Сумма равно 7" }, Items(S.Find<ListBox>(conditions, "listBoxConditions")));
+			dialog.Close();
+		}
+
 		[Fact]
 		public void ConditionDialogEditsEachKindOfValue()
 		{

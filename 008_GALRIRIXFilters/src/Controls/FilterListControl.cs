@@ -438,7 +438,7 @@ namespace GALRIRIX.Filters.Controls
 		{
 			// Checked against the store's count for this type, so standard filters don't count
 			// towards the limit; the list is reloaded after the warning.
-			if (this.UserFilter.FilterCount(this.UserFilterType) == MaxUserFilterCount)
+			if (this.UserFilter.FilterCount(this.UserFilterType) >= MaxUserFilterCount)
 			{
 				Alert.Warning(this, "Пользовательских фильтров может быть не больше " +  MaxUserFilterCount
 					+ "." + Environment.NewLine + "Удалите несколько из них.");

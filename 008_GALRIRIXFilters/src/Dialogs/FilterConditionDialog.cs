@@ -196,6 +196,9 @@ namespace  GALRIRIX.Filters.Dialogs
 
         private void RemoveEditor()
         {
+            // the removed editors are disposed, with their handles and subscriptions to the dialog
+            for (int i = this.pnlFilterValueEditor.Controls.Count - 1; i >= 0; i--)
+                this.pnlFilterValueEditor.Controls[i].Dispose();
             this.pnlFilterValueEditor.Controls.Clear();
         }
 
@@ -383,14 +386,16 @@ namespace  GALRIRIX.Filters.Dialogs
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "FilterConditionDialog";
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FilterConditionDialog_Closing);
             this.ResumeLayout(false);
 
         }
         #endregion
 
         /// <summary>
-        /// Turns the panel's editor into the dialog result. If validation fails, it warns and
-        /// returns early, leaving both m_FilterItem and m_IsChanging untouched.
+        /// Turns the panel's editor into the dialog result. If validation fails, it warns, keeps the
+        /// dialog open for a correction and returns early, leaving both m_FilterItem and
+        /// m_IsChanging untouched.
         /// </summary>
         private void AddCondition()
         {
@@ -403,6 +408,7 @@ namespace  GALRIRIX.Filters.Dialogs
                     if (!m_Validator.Validated)
                     {
                         Alert.Warning(this, "Некоторые поля содержат некорректные значения.");
+                        DialogResult = System.Windows.Forms.DialogResult.None;
                         return;
                     }
 
@@ -565,18 +571,29 @@ namespace  GALRIRIX.Filters.Dialogs
 
 
         /// <summary>
-        /// A null result, for example when no editor is present or validation failed, turns the
-        /// button's OK into No for the caller, and setting DialogResult closes the modal form.
+        /// A null result, for example when no editor is present, turns the button's OK into No for
+        /// the caller, and setting DialogResult closes the modal form. When validation failed,
+        /// AddCondition has set None and the dialog stays open.
         /// </summary>
         private void buttonAddCondition_Click(object sender, EventArgs e)
         {
             AddCondition();
-            if (m_FilterItem == null)
+            if (m_FilterItem == null && DialogResult != System.Windows.Forms.DialogResult.None)
                 DialogResult = System.Windows.Forms.DialogResult.No;
         }
 
         private void buttonCancelModify_Click(object sender, EventArgs e)
         {
+        }
+
+        /// <summary>
+        /// Under Mono the OK button closes the dialog as it sets DialogResult, before its Click
+        /// runs; invalid values in the editor keep the dialog open, and AddCondition then warns.
+        /// </summary>
+        private void FilterConditionDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (DialogResult == System.Windows.Forms.DialogResult.OK && this.pnlFilterValueEditor.Controls.Count > 0 && !m_Validator.Validated)
+                e.Cancel = true;
         }
     }
 }
