@@ -186,13 +186,19 @@ namespace GALRIRIX.ReportLib
 		{
 			StreamWriter writer = new StreamWriter(fname, false, Encoding.Default);
 
-			XslTransform xslt = new XslTransform();
-			XmlDocument doc = ConvertToXmlDom();
-			xslt.Load(Form);
-			XmlTextWriter tw = new XmlTextWriter(writer);
-			tw.Formatting = Formatting.Indented;
-			xslt.Transform(doc, null, tw, null);
-			writer.Close();
+			try
+			{
+				XslTransform xslt = new XslTransform();
+				XmlDocument doc = ConvertToXmlDom();
+				xslt.Load(Form);
+				XmlTextWriter tw = new XmlTextWriter(writer);
+				tw.Formatting = Formatting.Indented;
+				xslt.Transform(doc, null, tw, null);
+			}
+			finally
+			{
+				writer.Close();
+			}
 
 			if ( Config.TheInstance.SkeletonMode )
 			{

@@ -153,6 +153,7 @@ namespace GALRIRIX.ReportLib
 			_widgets = new Hashtable();
 
 			SuspendLayout();
+			panel.Controls.Clear();	// widgets of an earlier binding
 			panel.Size = new Size( panel.Size.Width, 0);
 			int sum = 0;
 			foreach ( IElement element in _document.GetElements() )
@@ -173,7 +174,7 @@ namespace GALRIRIX.ReportLib
 			}
 			panel.Size = new Size( panel.Size.Width, sum);
 			
-			Size = new Size( Size.Width + panel.DockPadding.Left + panel.DockPadding.Right, 40 + panel.Size.Height );
+			Size = new Size( panel.Size.Width + panel.DockPadding.Left + panel.DockPadding.Right, 40 + panel.Size.Height );
 			ResumeLayout();
 		}
 

@@ -122,6 +122,7 @@ namespace GALRIRIX.ReportLib
             // load document list
             XmlDocument mif = new XmlDocument();
             mif.Load(reader);
+            reader.Close();
             
             foreach (XmlElement node in mif.GetElementsByTagName("document") )
 			{

@@ -142,11 +142,12 @@ namespace GALRIRIX.ReportLib
 				throw new ApplicationException("Can't finish: generation not started");
 		}
 
+		// a generation that its thread has already finished (state reset to READY) has nothing left to abort
 		protected void _Abort()
 		{
 			if ( _state == State.GENERATING )
 				_state = State.INTERRUPTED;
-			else
+			else if ( _state != State.READY )
 				throw new ApplicationException("Can't abort: generation not started");
 		}
 
@@ -220,6 +221,7 @@ namespace GALRIRIX.ReportLib
 
 			}
 			genThread.Join();
+			generationWindow.Dispose();
 			if ( _threadException != null )
 				throw new ApplicationException("Exception in generating thread", _threadException);
 			_Reset();

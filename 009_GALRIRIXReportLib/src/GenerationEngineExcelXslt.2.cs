@@ -34,7 +34,7 @@ namespace GALRIRIX.ReportLib
 
 		public void Generate()
 		{
-		
+			string path = null;
 			try 
 			{
 
@@ -43,7 +43,7 @@ namespace GALRIRIX.ReportLib
 				_controller.DoStep();
 
 				// Needs the concrete Document class behind the IDocument, or the cast throws.
-				string path = ((Document)_document).SaveAsHtml();
+				path = ((Document)_document).SaveAsHtml();
 
 				// проверка прерывания
 				if (_IsInterrupted()) return;
@@ -51,16 +51,16 @@ namespace GALRIRIX.ReportLib
 
 				if(!Config.TheInstance.SilenceMode)
 					_veditor.OpenHtml(path, _document.Name);
-
-				// удаляем временный файл если не установлен режим skeleton (для отладки)
-				if (!Config.TheInstance.SkeletonMode) File.Delete(path);
-
-
 			}
 			catch
 			{
 				_editor.Quit();
 				throw;
+			}
+			finally
+			{
+				// удаляем временный файл если не установлен режим skeleton (для отладки), также при прерывании и ошибке
+				if (path != null && !Config.TheInstance.SkeletonMode) File.Delete(path);
 			}
 
 		}

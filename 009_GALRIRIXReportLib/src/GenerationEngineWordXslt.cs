@@ -36,7 +36,7 @@ namespace GALRIRIX.ReportLib
 
 		public void Generate()
 		{
-		
+			string path = null;
 			try 
 			{
 
@@ -46,7 +46,7 @@ namespace GALRIRIX.ReportLib
 
 				// The cast needs the concrete Document class behind the IDocument; any other
 				// implementation throws InvalidCastException here.
-				string path = ((Document)_document).SaveAsHtml();
+				path = ((Document)_document).SaveAsHtml();
 
 				// проверка прерывания
 				if (_IsInterrupted()) return;
@@ -54,16 +54,16 @@ namespace GALRIRIX.ReportLib
 
 				if(!Config.TheInstance.SilenceMode)
 					_veditor.OpenHtml(path, _document.Name);
-
-				// удаляем временный файл если не установлен режим skeleton (для отладки)
-				if (!Config.TheInstance.SkeletonMode) File.Delete(path);
-
-
 			}
 			catch
 			{
 				_editor.Quit();
 				throw;
+			}
+			finally
+			{
+				// удаляем временный файл если не установлен режим skeleton (для отладки), также при прерывании и ошибке
+				if (path != null && !Config.TheInstance.SkeletonMode) File.Delete(path);
 			}
 
 		}

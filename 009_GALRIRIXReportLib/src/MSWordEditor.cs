@@ -305,10 +305,10 @@ namespace GALRIRIX.ReportLib
 				if (field.Type == Word.WdFieldType.wdFieldMergeField)
 				{
 					// The code "MERGEFIELD EXPERT_NAME \* MERGEFORMAT" splits into four parts and
-					// is stored under "EXPERT_NAME". A two-part code such as "MERGEFIELD
-					// EXPERT_NAME" is skipped. Fields that share a name share one list.
+					// is stored under "EXPERT_NAME", as is a two-part code such as "MERGEFIELD
+					// EXPERT_NAME". Fields that share a name share one list.
 					parts = _regex.Split(field.Code.Text.Trim());
-					if (parts.Length > 2)
+					if (parts.Length > 1)
 					{
 						name = parts[1];
 						if (!_fields.ContainsKey(name)) _fields.Add(name, new ArrayList());

@@ -112,6 +112,16 @@ namespace Tests.ReportLib
 			Assert.Equal(0, next.Evaluated);
 			Assert.Empty(Directory.GetFiles(Tmp));
 		}
+
+		// the generating thread has reset the state in its finish step but not yet ended when Cancel comes
+		[Fact]
+		public void CancelAsTheGenerationFinishesEndsQuietly()
+		{
+			GenerationController controller = new GenerationController(new QuickDocument(), false);
+			System.Threading.ManualResetEvent finishing = new System.Threading.ManualResetEvent(false);
+			controller.GenerationFinish += delegate { finishing.Set(); System.Threading.Thread.Sleep(300); };
+			Reports.Generate(controller, w => { finishing.WaitOne(5000); ((Button)w.Controls["btnCancel"]).PerformClick(); });
+		}
 	}
 
 	[Collection("ReportLib")]
@@ -162,6 +172,20 @@ namespace Tests.ReportLib
 			Assert.Contains("{\\*\\bkmkstart BODY}{\\rtf1", text);
 			Assert.Contains("\\u8470? R-17\\b0", text);
 			Assert.Contains("MERGEFIELD POSTREGISTER_F1_FROMNAME", text);
+		}
+
+		[Fact]
+		public void WordEditorFillsAFieldWithoutAFormatSwitch()
+		{
+			string form = Path.Combine(Tmp, "form.rtf");
+			File.WriteAllText(form, "{\\rtf1 {\\field{\\*\\fldinst MERGEFIELD NUMBER}{\\fldrslt ____}}}");
+			WordProbe word = new WordProbe();
+			word.OpenDoc(Path.Combine(Reports.TplDir, "PostRegister_blank.rtf"), form, "Реестр");
+			word.IndexFields();
+			word.SetField("NUMBER", "R-17");
+			string text = word.Save(Path.Combine(Tmp, "filled.rtf"));
+			word.Quit();
+			Assert.Contains("{\\rtf1 R-17}", text);
 		}
 	}
 
