@@ -174,6 +174,7 @@ namespace Dialogs
                 if (drawFrames) graphics.DrawLine(thinPen, textLeft, rowY, right, rowY);
                 if (row < lines.Count) graphics.DrawString((string)lines[row], font, System.Drawing.Brushes.Black, textLeft, rowY - layoutY[sizeIndex, 9], format);
             }
+            format.Dispose();
             return y + (rows - 1) * rowHeight;
         }
     }

@@ -373,6 +373,7 @@ namespace Dialogs
             format.LineAlignment = System.Drawing.StringAlignment.Center;
 
             graphics.DrawString(label, smallFont, textBrush, x + 4, y - 2.5F / 2.0F, format);
+            format.Dispose();
         }
     }
 }

@@ -76,6 +76,7 @@ namespace Dialogs
             key.SetValue("FromIndex", fromIndex);
 
             key.SetValue("LineUpMode", System.Convert.ToInt32(lineUpMode));
+            key.Close();
 		}
         internal void LoadSettings()
         {

@@ -25,6 +25,6 @@ namespace Dialogs
         /// <summary>
         /// Отображение ошибки со стандартными возможностями
         /// </summary>
-        public static void ShowError(Exception exception) { PrintEnvelope.FormError form = new PrintEnvelope.FormError(exception); form.ShowDialog(); }
+        public static void ShowError(Exception exception) { using (PrintEnvelope.FormError form = new PrintEnvelope.FormError(exception)) form.ShowDialog(); }
     }
 }

@@ -807,6 +807,7 @@ namespace PrintEnvelope
 			catch { return; }
 			if (Temp < 10 | Temp > 500) return;
 			PreviewControl.Zoom = Temp / 100;
+			if (ZoomComboBox.Focused && ZoomComboBox.SelectedIndex < 0) return; // значение набирается: текст не переписывать
 			SyncUIData();
 			PreviewControl.Focus();
 		}
@@ -824,7 +825,7 @@ namespace PrintEnvelope
 				double Temp = PreviewControl.Zoom / Math.Sqrt(2);
 				PreviewControl.Zoom = Convert.ToDouble(Temp >= 0.1 ? Temp : 0.1);
 			}
-			ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
+			if (e.KeyValue == 107 || e.KeyValue == 109) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			if (PreviewControl.ContainsFocus)
 			{
 				if (e.KeyValue == 34) //PGDN
@@ -892,8 +893,15 @@ namespace PrintEnvelope
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSize.Form119);
 				else
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSettings.GetInstance().envelopeSize);
-				m_Document.PrintController = new System.Drawing.Printing.StandardPrintController();
-				m_Document.Print();
+				try
+				{
+					m_Document.PrintController = new System.Drawing.Printing.StandardPrintController();
+					m_Document.Print();
+				}
+				catch (System.Exception Error)
+				{
+					MessageDialogs.ShowError(Error);
+				}
 			}
 		}
 		private void ShowFormEditData()
@@ -914,6 +922,7 @@ namespace PrintEnvelope
 				}
 				PreviewControl.InvalidatePreview();
 			}
+			FormEnvelopeData1.Dispose();
 		}
 	}
 }

@@ -132,9 +132,8 @@ namespace PrintEnvelope
             if (PrintNotification)
                 previewForm.PrintNotify();
 
-            previewForm.ShowDialog(owner);
-
-            document.Dispose();
+            try { previewForm.ShowDialog(owner); }
+            finally { previewForm.Dispose(); document.Dispose(); }
             EnvelopeSettings.GetInstance().SaveSettings();
         }
 
