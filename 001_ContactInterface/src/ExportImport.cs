@@ -50,7 +50,9 @@ namespace Contact.Interface
 					string line = f.ReadLine();
 					while ( line != null )
 					{
-						string[] spl =  line.Split( dlm );
+						// наименование и адрес в кавычках могут содержать разделитель
+						System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match( line, "^(\"(?:[^\"]|\"\")*\"|[^;]*);([^;]*);(\"(?:[^\"]|\"\")*\"|[^;]*)$" );
+						string[] spl = m.Success ? new string[] { m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value } : line.Split( dlm );
 						if ( spl.Length == 3 )
 						{
 							bool sokrangoe = false;
@@ -60,7 +62,7 @@ namespace Contact.Interface
 							lp.ShortName = SetLength( name, ref sokrangoe, 200, ref s, "Сокр. наименование" );
 							lp.Name = SetLength( name, ref sokrangoe, 250, ref s, "Наименование" );
 							lp.Address.ZipCode = SetLength( spl[1], ref sokrangoe, 6, ref s, "Индекс" );
-							lp.Address.AddressLine = SetLength( spl[2], ref sokrangoe, 250, ref s, "Адрес"  );
+							lp.Address.AddressLine = SetLength( PrepName(spl[2]), ref sokrangoe, 250, ref s, "Адрес"  );
 							s = s.Trim( new char[] {' ', ','} );
 
 							if (  sokrangoe )
@@ -80,6 +82,7 @@ namespace Contact.Interface
 			catch(Exception exc)
 			{
 				t.Rollback();
+				if ( logwriter != null ) logwriter.Close();
 				throw exc;
 			}
 
@@ -127,13 +130,13 @@ namespace Contact.Interface
 			{
 				countCutRow = -1;
 			}
+			r.Close();
 
 			if ( countCutRow != -1 )
 			{
 				countCutRow =  EcoMembArrListToContragentsTable( home, ecMembers.arr, logfilename );
 			}
 
-			r.Close();
 			return countCutRow;
 		}		
 
@@ -150,6 +153,8 @@ namespace Contact.Interface
 				string adr = ecm.Address.Province + ", " + ecm.Address.City + ", " + ecm.Address.AddressLine;
 				string index = ecm.Address.ZipCode;
 				adr = adr.Trim(new char[]{',', ' '});
+				if ( name.IndexOfAny( new char[]{';', '"'} ) >= 0 ) name = "\"" + name.Replace( "\"", "\"\"" ) + "\"";
+				if ( adr.IndexOfAny( new char[]{';', '"'} ) >= 0 ) adr = "\"" + adr.Replace( "\"", "\"\"" ) + "\"";
 				w.WriteLine(name + n + index + n + adr );
 				countr++;
 			};
@@ -257,9 +262,9 @@ namespace Contact.Interface
 			if ( arlst != null )
 			{
 				ITransaction t = home.StartTransaction();
+				TextWriter logwriter = null;
 				try 
 				{
-					TextWriter logwriter = null;					
 					if ( logfilename != null )
 					{
 						logwriter = new StreamWriter( logfilename, false, System.Text.Encoding.GetEncoding(1251) );;
@@ -326,6 +331,7 @@ namespace Contact.Interface
 				catch ( Exception exc )
 				{
 					t.Rollback();
+					if ( logwriter != null ) logwriter.Close();
 					throw exc;
 				}
 			}
