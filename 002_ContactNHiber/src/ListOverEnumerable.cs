@@ -35,7 +35,7 @@ namespace Contact.NHiber
 				int i=0;
 				foreach (object o in this)
 				{
-					if (o==v) return i;
+					if (Equals(o,v)) return i;
 					i++;
 				}
 			}

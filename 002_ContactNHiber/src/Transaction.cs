@@ -46,6 +46,7 @@ namespace Contact.NHiber
 			}
 			catch( Exception ex )
 			{
+				if (_session != null) { _session.Dispose(); _session = null; }
 				DeleteException.SafeProcess(ex);
 			}
 		}
