@@ -1,5 +1,5 @@
 // Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты 005/009,
-// фильтры 007/008, конверты 004). Не тест.
+// фильтры 007/008, конверты PrintEnvelope). Не тест.
 using System;
 using System.Collections;
 using System.IO;

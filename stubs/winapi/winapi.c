@@ -202,7 +202,7 @@ int SHFileOperation(SHFILEOPSTRUCT *op)
    themes off (E_FAIL) and leaves the buffers empty. */
 int GetCurrentThemeName(void *themeFile, int maxName, void *color, int maxColor, void *size, int maxSize) { return (int)0x80004005; }
 
-/* gdi32 GetDeviceCaps (004 PrinterCapabilities): the CUPS printer has no unprintable
+/* gdi32 GetDeviceCaps (PrintEnvelope PrinterCapabilities): the CUPS printer has no unprintable
    margin, so the physical offsets are 0; resolution 72 dpi (PostScript points). */
 int GetDeviceCaps(void *hdc, int index)
 {
