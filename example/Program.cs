@@ -1,4 +1,4 @@
-// Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты 005/009,
+// Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты LetterReports/009,
 // фильтры 007/008, конверты PrintEnvelope). Не тест.
 using System;
 using System.Collections;

@@ -52,7 +52,7 @@ namespace Tests.ReportLib
 			ElementFactory.TheInstance.Register("Test_Param", typeof(ParamElement));
 			Assert.IsType<ParamElement>(ElementFactory.TheInstance.Produce("TEST_PARAM"));
 
-			// the register's element is not registered here (005's Documents.Generate registers it): the document tolerates it
+			// the register's element is not registered here (LetterReports's Documents.Generate registers it): the document tolerates it
 			ElementFactory.TheInstance.Register("PostRegister_f2", null);
 			IDocument doc = DocumentFactory.TheInstance.Produce("PostRegister_f2", Reports.Register);
 			Assert.Equal(EngineFactory.WORD_DOC_ENGINE, doc.Engine);

@@ -84,7 +84,7 @@ namespace Tests.ReportLib
 		public string[][] Letters = { new[] { "101", "Иванов И.И.", "Тверь, ул. Речная, 5" }, new[] { "102", "Петров П.П.", "Казань, ул. Озёрная, 7" } };
 	}
 
-	// test stand-ins for 005's PostRegisterElement and LetterElement: same names and attributes
+	// test stand-ins for LetterReports's PostRegisterElement and LetterElement: same names and attributes
 	public class RegisterElement : Element
 	{
 		[ElementAttribute("stDateDispatched", "\"__\" _____ 200_ г.")]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.LetterReports
 {
-	// 005's post register report: a register of two letters, read from MariaDB, through each document's engine
+	// LetterReports's post register report: a register of two letters, read from MariaDB, through each document's engine
 	[Collection("ContactsDb")]
 	public class PostRegisterReportTests : Db
 	{
