@@ -1,5 +1,5 @@
 // Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты LetterReports/009,
-// фильтры GALRIRIX/008, конверты PrintEnvelope). Не тест.
+// фильтры GALRIRIX/GALRIRIX.Filters, конверты PrintEnvelope). Не тест.
 using System;
 using System.Collections;
 using System.IO;
