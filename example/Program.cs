@@ -1,4 +1,4 @@
-// Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты LetterReports/009,
+// Пример: часть вызывающей программы, соединяющая библиотеки (данные Contact.Interface/Contact.NHiber на MariaDB, отчёты LetterReports/GALRIRIX.ReportLib,
 // фильтры GALRIRIX/GALRIRIX.Filters, конверты PrintEnvelope). Не тест.
 using System;
 using System.Collections;
