@@ -10,15 +10,15 @@ namespace Contact.Interface
 
 	public class ExportImport 
 	{
-		private static string SetLength( string str, ref bool flag, int maxlength,ref string logwriter, string FieldName)
+		private static string SetLength( string value, ref bool cut, int maxlength,ref string cutFields, string FieldName)
 		{
-			if (str.Length > maxlength )
+			if (value.Length > maxlength )
 			{
-				str = str.Remove( maxlength, str.Length - maxlength );
-				flag = true;
-				if ( logwriter != null ) logwriter += FieldName + ", ";
+				value = value.Remove( maxlength, value.Length - maxlength );
+				cut = true;
+				if ( cutFields != null ) cutFields += FieldName + ", ";
 			}
-			return str;
+			return value;
 		}
 
 		/// <summary>
@@ -58,19 +58,19 @@ namespace Contact.Interface
 							bool sokrangoe = false;
 							ILegalPerson lp = ((IContragentHome)home).AddLegalPerson(t);				
 							string name = PrepName(spl[0]);
-							string s = "";
-							lp.ShortName = SetLength( name, ref sokrangoe, 200, ref s, "Сокр. наименование" );
-							lp.Name = SetLength( name, ref sokrangoe, 250, ref s, "Наименование" );
-							lp.Address.ZipCode = SetLength( spl[1], ref sokrangoe, 6, ref s, "Индекс" );
-							lp.Address.AddressLine = SetLength( PrepName(spl[2]), ref sokrangoe, 250, ref s, "Адрес"  );
-							s = s.Trim( new char[] {' ', ','} );
+							string cutFields = "";
+							lp.ShortName = SetLength( name, ref sokrangoe, 200, ref cutFields, "Сокр. наименование" );
+							lp.Name = SetLength( name, ref sokrangoe, 250, ref cutFields, "Наименование" );
+							lp.Address.ZipCode = SetLength( spl[1], ref sokrangoe, 6, ref cutFields, "Индекс" );
+							lp.Address.AddressLine = SetLength( PrepName(spl[2]), ref sokrangoe, 250, ref cutFields, "Адрес"  );
+							cutFields = cutFields.Trim( new char[] {' ', ','} );
 
 							if (  sokrangoe )
 							{
 								countCutRow++;
 								string ename = EconomicMember.NameForList(lp); 
 								if ( logfilename != null ) 
-									logwriter.WriteLine("Корреспондент: " + ename + " (" + s + ")" );							
+									logwriter.WriteLine("Корреспондент: " + ename + " (" + cutFields + ")" );							
 							}
 
 						}
@@ -144,9 +144,9 @@ namespace Contact.Interface
 		public static int ExportAddressListToCSV( IList listContr, string fileName )
 		{
 			int countr = 0;
-			string n = ";";
+			string delimiter = ";";
 			TextWriter w = new StreamWriter(fileName, false, System.Text.Encoding.GetEncoding(1251) );
-			w.WriteLine("Краткое наименование K_NAME" + n + "Почтовый индекс (юрид) INDEX" + n + "Адрес (юрид) ADRESS");
+			w.WriteLine("Краткое наименование K_NAME" + delimiter + "Почтовый индекс (юрид) INDEX" + delimiter + "Адрес (юрид) ADRESS");
 			foreach( IEconomicMember ecm in listContr )
 			{				
 				string name =  EconomicMember.NameForList( ecm );
@@ -155,7 +155,7 @@ namespace Contact.Interface
 				adr = adr.Trim(new char[]{',', ' '});
 				if ( name.IndexOfAny( new char[]{';', '"'} ) >= 0 ) name = "\"" + name.Replace( "\"", "\"\"" ) + "\"";
 				if ( adr.IndexOfAny( new char[]{';', '"'} ) >= 0 ) adr = "\"" + adr.Replace( "\"", "\"\"" ) + "\"";
-				w.WriteLine(name + n + index + n + adr );
+				w.WriteLine(name + delimiter + index + delimiter + adr );
 				countr++;
 			};
 			w.Close();
@@ -207,51 +207,51 @@ namespace Contact.Interface
 			return countrow;
 		}
 
-		private static bool SetStrLength( ref string str, int maxlength, string FieldName, ref string logwriter, ref int countCutRow )
+		private static bool SetStrLength( ref string value, int maxlength, string FieldName, ref string cutFields, ref int countCutRow )
 		{
-			if ( str != null && str.Length > maxlength )
+			if ( value != null && value.Length > maxlength )
 			{
-				str = str.Remove( maxlength, str.Length - maxlength );				
-				if ( logwriter != null ) logwriter += FieldName + ", ";
+				value = value.Remove( maxlength, value.Length - maxlength );				
+				if ( cutFields != null ) cutFields += FieldName + ", ";
 				countCutRow++;
 				return true;
 			}
 			return false;
 		}
 
-		private static void SetEMlength( Contact.Interface.xls2xml_wizard.EconomicMember ecomemb, ref string logwriter, ref int countCutRow)
+		private static void SetEMlength( Contact.Interface.xls2xml_wizard.EconomicMember ecomemb, ref string cutFields, ref int countCutRow)
 		{
 			if ( ecomemb is xls2xml_wizard.NaturalPerson )
 			{
 				xls2xml_wizard.NaturalPerson ec = (xls2xml_wizard.NaturalPerson)ecomemb;
-				SetStrLength(ref ec.LastName, 25, "Фамилия", ref logwriter, ref countCutRow);
-				SetStrLength(ref ec.MiddleName, 25, "Отчество", ref logwriter, ref countCutRow);
-				SetStrLength(ref ec.FirstName, 25, "Имя", ref logwriter, ref countCutRow);
-				SetStrLength(ref ec.Note, 255, "Примечания", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.City, 60,"Наслеленный пункт",ref logwriter, ref countCutRow  );
-				SetStrLength(ref ec.Address.Province,250,"Республика",ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.ZipCode,6,"Индекс",ref logwriter, ref countCutRow );
+				SetStrLength(ref ec.LastName, 25, "Фамилия", ref cutFields, ref countCutRow);
+				SetStrLength(ref ec.MiddleName, 25, "Отчество", ref cutFields, ref countCutRow);
+				SetStrLength(ref ec.FirstName, 25, "Имя", ref cutFields, ref countCutRow);
+				SetStrLength(ref ec.Note, 255, "Примечания", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.City, 60,"Наслеленный пункт",ref cutFields, ref countCutRow  );
+				SetStrLength(ref ec.Address.Province,250,"Республика",ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.ZipCode,6,"Индекс",ref cutFields, ref countCutRow );
 			} 
 			else if ( ecomemb is xls2xml_wizard.LegalPerson )
 			{
 				xls2xml_wizard.LegalPerson ec = (xls2xml_wizard.LegalPerson)ecomemb;
-				SetStrLength(ref ec.Name,250,"Наименование",ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.ShortName,200,"Сокр. наименование", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Note, 255, "Примечания", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.City,60,"Населенный пункт",ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.Province,250,"Республика",ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.ZipCode,6,"Индекс",ref logwriter, ref countCutRow );
+				SetStrLength(ref ec.Name,250,"Наименование",ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.ShortName,200,"Сокр. наименование", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Note, 255, "Примечания", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.City,60,"Населенный пункт",ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.Province,250,"Республика",ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.ZipCode,6,"Индекс",ref cutFields, ref countCutRow );
 			}
 			else
 			{
 				xls2xml_wizard.EconomicMember ec = ecomemb;
-				SetStrLength(ref ec.Note, 255, "Примечания", ref logwriter, ref countCutRow );
-				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref logwriter,  ref countCutRow );
-				SetStrLength(ref ec.Address.City,60,"Населенный пункт",ref logwriter,  ref countCutRow  );
-				SetStrLength(ref ec.Address.Province,250,"Республика", ref logwriter,  ref countCutRow );
-				SetStrLength(ref ec.Address.ZipCode,6,"Индекс", ref logwriter,  ref countCutRow );
+				SetStrLength(ref ec.Note, 255, "Примечания", ref cutFields, ref countCutRow );
+				SetStrLength(ref ec.Address.AddressLine, 250, "Адрес", ref cutFields,  ref countCutRow );
+				SetStrLength(ref ec.Address.City,60,"Населенный пункт",ref cutFields,  ref countCutRow  );
+				SetStrLength(ref ec.Address.Province,250,"Республика", ref cutFields,  ref countCutRow );
+				SetStrLength(ref ec.Address.ZipCode,6,"Индекс", ref cutFields,  ref countCutRow );
 			}
 		}
 
@@ -275,10 +275,10 @@ namespace Contact.Interface
 					foreach ( Contact.Interface.xls2xml_wizard.EconomicMember ecomem in arlst )
 					{
 						int startvalue = countCutRow;
-						string buffstr = "";
-						SetEMlength( ecomem, ref buffstr, ref countCutRow );
+						string cutFields = "";
+						SetEMlength( ecomem, ref cutFields, ref countCutRow );
 
-						buffstr = buffstr.Trim(new char[]{' ',','});
+						cutFields = cutFields.Trim(new char[]{' ',','});
 					
 						//добавление
 						IEconomicMember ecm;
@@ -315,7 +315,7 @@ namespace Contact.Interface
 						if ( def != 0)
 						{
 							string ename = EconomicMember.NameForList(ecm);
-							if ( logfilename != null ) logwriter.WriteLine("Корреспондент: " + ename + " (" + buffstr + ")" );							
+							if ( logfilename != null ) logwriter.WriteLine("Корреспондент: " + ename + " (" + cutFields + ")" );							
 						}
                         
 					}
