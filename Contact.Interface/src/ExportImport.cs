@@ -56,7 +56,7 @@ namespace Contact.Interface
 						if ( spl.Length == 3 )
 						{
 							bool sokrangoe = false;
-							ILegalPerson lp = ((IContragentHome)home).AddLegalPerson(t);				
+							ILegalPerson lp = home.AddLegalPerson(t);				
 							string name = PrepName(spl[0]);
 							string cutFields = "";
 							lp.ShortName = SetLength( name, ref sokrangoe, 200, ref cutFields, "Сокр. наименование" );
@@ -284,7 +284,7 @@ namespace Contact.Interface
 						IEconomicMember ecm;
 						if ( ecomem is  xls2xml_wizard.NaturalPerson )
 						{
-							INaturalPerson np = ((IContragentHome)home).AddNaturalPerson(t);
+							INaturalPerson np = home.AddNaturalPerson(t);
 							ecm = np;
 							xls2xml_wizard.NaturalPerson npp = ( xls2xml_wizard.NaturalPerson)ecomem;
 							np.LastName = npp.LastName;
@@ -293,7 +293,7 @@ namespace Contact.Interface
 						}
 						else if ( ecomem is xls2xml_wizard.LegalPerson )
 						{
-							ILegalPerson lp = ((IContragentHome)home).AddLegalPerson(t);
+							ILegalPerson lp = home.AddLegalPerson(t);
 							ecm = lp;
 							xls2xml_wizard.LegalPerson lpp = (xls2xml_wizard.LegalPerson)ecomem;
 							lp.Name = lpp.Name;
@@ -301,7 +301,7 @@ namespace Contact.Interface
 						}
 						else
 						{                            
-							ILegalPerson lp = ((IContragentHome)home).AddLegalPerson(t);
+							ILegalPerson lp = home.AddLegalPerson(t);
 							ecm = lp;
 						}
 						ecm.Note = ecomem.Note;						
