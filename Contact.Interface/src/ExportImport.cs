@@ -117,8 +117,7 @@ namespace Contact.Interface
 		{
 			int countCutRow = 0;
 			xls2xml_wizard.EconomicMembers ecMembers = new xls2xml_wizard.EconomicMembers();
-			ArrayList ecmAr = new ArrayList();
-            ecMembers.arr = ecmAr;
+            ecMembers.arr = new ArrayList();
 			XmlSerializer ser = new XmlSerializer(typeof (xls2xml_wizard.EconomicMembers));
 			
 			TextReader r =new StreamReader( fileName, System.Text.Encoding.GetEncoding(1251));
@@ -311,8 +310,7 @@ namespace Contact.Interface
 						adr.Province     = ecomem.Address.Province;
 						adr.ZipCode      = ecomem.Address.ZipCode;
 
-						int def = countCutRow - startvalue;
-						if ( def != 0)
+						if ( countCutRow - startvalue != 0)
 						{
 							string ename = EconomicMember.NameForList(ecm);
 							if ( logfilename != null ) logwriter.WriteLine("Корреспондент: " + ename + " (" + cutFields + ")" );							

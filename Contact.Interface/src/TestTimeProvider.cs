@@ -15,8 +15,7 @@ namespace Contact.Interface
 		{
 			get
 			{
-				System.DateTime nowdate = System.DateTime.Parse("03.02.1976");
-				return nowdate.AddDays(count++);
+				return System.DateTime.Parse("03.02.1976").AddDays(count++);
 			}
 		}
 	}
