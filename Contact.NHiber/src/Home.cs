@@ -260,9 +260,9 @@ namespace Contact.NHiber
 
 		public IDistribution AddDistribution(ITransaction t)
 		{
-			Distribution envcr =new Distribution();
-			((Transaction)t)._session.Save(envcr);
-			return envcr;
+			Distribution distr =new Distribution();
+			((Transaction)t)._session.Save(distr);
+			return distr;
 		}
 
 		public IList PostRegisters
@@ -281,9 +281,9 @@ namespace Contact.NHiber
 
 		public IPostRegister AddPostRegister(ITransaction t)
 		{
-			PostRegister ncr =new PostRegister();
-			((Transaction)t)._session.Save(ncr);
-			return ncr;
+			PostRegister reg =new PostRegister();
+			((Transaction)t)._session.Save(reg);
+			return reg;
 		}
 
 		public IList LettersToPack
@@ -316,10 +316,10 @@ namespace Contact.NHiber
 
 		public ILetter AddLetter(ITransaction t)
 		{
-			Letter nc =new Letter();
-			nc._DateCreated = TimeProvider.Now.Date;
-			((Transaction)t)._session.Save(nc);
-			return nc;
+			Letter letter =new Letter();
+			letter._DateCreated = TimeProvider.Now.Date;
+			((Transaction)t)._session.Save(letter);
+			return letter;
 		}
 
 		public void	Serialize(string FileName)
@@ -397,15 +397,15 @@ namespace Contact.NHiber
 				if ((spec.wherequerylp!=null)&&(spec.wherequerynp!=null))
 				{
 					
-					IQuery q4= s.CreateQuery("FROM LegalPerson as LegalPerson"+
+					IQuery qlp= s.CreateQuery("FROM LegalPerson as LegalPerson"+
 						spec.wherequerylp.Replace("EconomicMember", "LegalPerson"));
-					FiltersFillerParam(q4, spec.param);
+					FiltersFillerParam(qlp, spec.param);
 
-					IQuery q1= s.CreateQuery("FROM NaturalPerson as NaturalPerson"+
+					IQuery qnp= s.CreateQuery("FROM NaturalPerson as NaturalPerson"+
 						spec.wherequerynp.Replace("EconomicMember", "NaturalPerson"));
-					FiltersFillerParam(q1, spec.param);
-					IList l1 = q4.List();
-					IList l2 = q1.List();
+					FiltersFillerParam(qnp, spec.param);
+					IList l1 = qlp.List();
+					IList l2 = qnp.List();
 					IList ret =
 						new ListOverEnumerable(
 							new EnumerableComposition(
