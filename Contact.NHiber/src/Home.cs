@@ -23,9 +23,7 @@ namespace Contact.NHiber
 		}
 		public ITransaction StartTransaction()
 		{
-			Transaction trans;
-			trans = new Transaction(_sessionFactory.OpenSession());
-			return trans;
+			return new Transaction(_sessionFactory.OpenSession());
 		}
 
 		public static DatabaseDescription theDatabaseDescription
@@ -427,8 +425,7 @@ namespace Contact.NHiber
 			{
 				IQuery q=s.CreateQuery("FROM Letter as Letter"+spec.wherequery);
 				FiltersFillerParam(q, spec.param);
-				IList l=q.List();
-				IList ret =new ListOverEnumerable(l);
+				IList ret =new ListOverEnumerable(q.List());
 				s.Close();
 				return ret;
 			}
@@ -439,8 +436,7 @@ namespace Contact.NHiber
 			{
 				IQuery q=s.CreateQuery("FROM Envelope as Envelope"+spec.wherequery);
 				FiltersFillerParam(q, spec.param);
-				IList l=q.List();
-				IList ret =new ListOverEnumerable(l);
+				IList ret =new ListOverEnumerable(q.List());
 				s.Close();
 				return ret;
 			}
@@ -451,8 +447,7 @@ namespace Contact.NHiber
 			{
 				IQuery q=s.CreateQuery("FROM Distribution as Distribution"+spec.wherequery);
 				FiltersFillerParam(q, spec.param);
-				IList l=q.List();
-				IList ret =new ListOverEnumerable(l);
+				IList ret =new ListOverEnumerable(q.List());
 				s.Close();
 				return ret;
 			}
@@ -463,8 +458,7 @@ namespace Contact.NHiber
 			{
 				IQuery q=s.CreateQuery("FROM PostRegister as PostRegister"+spec.wherequery);
 				FiltersFillerParam(q, spec.param);
-				IList l=q.List();
-				IList ret =new ListOverEnumerable(l);
+				IList ret =new ListOverEnumerable(q.List());
 				s.Close();
 				return ret;
 			}

@@ -35,9 +35,7 @@ namespace Contact.NHiber
 				int l2c = _l2.Count; 
 				if (index >= l1c + l2c) throw new ArgumentOutOfRangeException();
 
-				int i = index - l1c;
-
-				return _l2[i];
+				return _l2[index - l1c];
 			}
 			set { }
 		}
