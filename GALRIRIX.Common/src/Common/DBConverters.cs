@@ -69,13 +69,13 @@ namespace GALRIRIX.Common {
 		/// </summary>
 		public static OleDbParameter ConvertSQLParameterToOleDb(SqlParameter sqlprm)
 		{
-			OleDbParameter odbcprm = new OleDbParameter();
-			odbcprm.ParameterName = sqlprm.ParameterName;
-			odbcprm.DbType		  = sqlprm.DbType;
-			odbcprm.Size		  = sqlprm.Size;
-			odbcprm.Value		  = sqlprm.Value;
+			OleDbParameter oledbprm = new OleDbParameter();
+			oledbprm.ParameterName = sqlprm.ParameterName;
+			oledbprm.DbType		  = sqlprm.DbType;
+			oledbprm.Size		  = sqlprm.Size;
+			oledbprm.Value		  = sqlprm.Value;
 			
-			return odbcprm;
+			return oledbprm;
 		}
 		
 		/// <summary>
@@ -83,13 +83,13 @@ namespace GALRIRIX.Common {
 		/// </summary>
 		public static ArrayList ConvertSQLParametersToOleDb(ArrayList sqlparams)
 		{
-			ArrayList odbcprms = new ArrayList();
+			ArrayList oledbprms = new ArrayList();
 			foreach(SqlParameter sqlprm in sqlparams)
 			{
-				odbcprms.Add(ConvertSQLParameterToOleDb(sqlprm));
+				oledbprms.Add(ConvertSQLParameterToOleDb(sqlprm));
 			}
 			
-			return odbcprms;
+			return oledbprms;
 		}
 		#endregion
 	}
