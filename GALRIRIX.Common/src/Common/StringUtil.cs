@@ -67,8 +67,7 @@ namespace GALRIRIX.Common
 		public static DateTime ParseDate(string s)
 		{
 			if (s == string.Empty) return DateTime.MinValue;
-			string date = s;
-			return DateTime.ParseExact(date,new string[]{"d.M.yyyy","d.M.yy"},Thread.CurrentThread.CurrentCulture, DateTimeStyles.None);
+			return DateTime.ParseExact(s,new string[]{"d.M.yyyy","d.M.yy"},Thread.CurrentThread.CurrentCulture, DateTimeStyles.None);
 		}
 
 		public static DateTime ParseDate(string s, bool suppressErrors)

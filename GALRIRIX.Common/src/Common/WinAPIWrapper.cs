@@ -32,9 +32,7 @@ namespace GALRIRIX.Common
 			fs.hNameMappings = IntPtr.Zero;
 			fs.lpszProgressTitle = null;
 
-			int rv = WinAPI.SHFileOperation(ref fs);
-
-			return rv == 0;
+			return WinAPI.SHFileOperation(ref fs) == 0;
 		}
 
 		public static bool HasSubfolders(string FolderName)

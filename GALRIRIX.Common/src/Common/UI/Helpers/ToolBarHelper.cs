@@ -37,8 +37,7 @@ namespace GALRIRIX.Common.UI.Helpers
             toolBar.Tag = view;
             // The cast requires view.State to be a BaseState. The subscription is what later
             // refreshes the item states.
-            var viewState = (BaseState)view.State;
-            viewState.StateChanged += state_StateChanged;
+            ((BaseState)view.State).StateChanged += state_StateChanged;
             
             foreach (Action action in actions)
             {
