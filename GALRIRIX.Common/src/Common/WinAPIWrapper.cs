@@ -50,7 +50,7 @@ namespace GALRIRIX.Common
 						// Skips the "." and ".." entries and returns on the first entry whose
 						// attribute bits include the directory flag; the finally block closes the
 						// search handle on that early return too.
-						if ( findData.cFileName!="." && findData.cFileName!=".." && ((uint)(WinAPI.FileAttributes.FILE_ATTRIBUTE_DIRECTORY)  & (uint)findData.dwFileAttributes ) != 0)
+						if ( findData.cFileName!="." && findData.cFileName!=".." && ((uint)(WinAPI.FileAttributes.FILE_ATTRIBUTE_DIRECTORY)  & findData.dwFileAttributes ) != 0)
 							return true;
 					} while ( WinAPI.FindNextFile( findHandle, out findData ) );
 				}
