@@ -30,7 +30,7 @@ namespace GALRIRIX.Commons.Grid
             m_ImageType = new PictureBox();
             m_ImageType.Name = "TypeImage";
             m_ImageType.Visible = false;
-            m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage("Debug-Step Into.png");
+            m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage(GALRIRIX.Common.UI.Grids.Icons.BaseIconList.StartsWith);
             m_ImageType.Click += new EventHandler(m_ImageType_Click);
             m_ImageType.SizeMode = PictureBoxSizeMode.StretchImage;
             m_ImageType.BorderStyle = BorderStyle.FixedSingle;
@@ -300,19 +300,19 @@ namespace GALRIRIX.Commons.Grid
             switch (TypeSearch)
             {
                 case TypeSearchEnum.StartsWith:
-                    m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage("Debug-Run To Cursor.png");
+                    m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage(GALRIRIX.Common.UI.Grids.Icons.BaseIconList.IndexOf);
                     m_ToolTip.SetToolTip(m_ImageType, "Значение содержит");
                     TypeSearch = TypeSearchEnum.IndexOf;
                     BeginSearch(m_TextBoxSearch.Text);
                     break;
                 case TypeSearchEnum.IndexOf:
-                     m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage("Debug-Step Over.png");
+                     m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage(GALRIRIX.Common.UI.Grids.Icons.BaseIconList.EndsWith);
                      m_ToolTip.SetToolTip(m_ImageType, "Значение заканчивается на ");
                      TypeSearch = TypeSearchEnum.EndsWith;
                      BeginSearch(m_TextBoxSearch.Text);
                     break;
                 case TypeSearchEnum.EndsWith:
-                     m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage("Debug-Step Into.png");
+                     m_ImageType.Image = GALRIRIX.Common.UI.Grids.Icons.BaseIconList.LoadImage(GALRIRIX.Common.UI.Grids.Icons.BaseIconList.StartsWith);
                      m_ToolTip.SetToolTip(m_ImageType, "Значение начинается на ");
                      TypeSearch = TypeSearchEnum.StartsWith;
                      BeginSearch(m_TextBoxSearch.Text);
