@@ -309,12 +309,12 @@ namespace GALRIRIX.Common.UI.Helpers
             try
             {
                 StringBuilder sbThemeFile = new StringBuilder(260);
-                StringBuilder sbOldColor = new StringBuilder(260);
-                StringBuilder sbFhleColor = new StringBuilder(260);
+                StringBuilder sbColorName = new StringBuilder(260);
+                StringBuilder sbSizeName = new StringBuilder(260);
 
-                WinAPI.GetCurrentThemeName(sbThemeFile, 260, sbOldColor, 260, sbFhleColor, 260);
+                WinAPI.GetCurrentThemeName(sbThemeFile, 260, sbColorName, 260, sbSizeName, 260);
              
-                switch (String.IsInterned(sbOldColor.ToString())) {
+                switch (String.IsInterned(sbColorName.ToString())) {
                     case "HomeStead" :
                         return gmr.BackColor;
                     case "Metallic" :
