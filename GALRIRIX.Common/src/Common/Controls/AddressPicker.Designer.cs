@@ -343,21 +343,21 @@ namespace GALRIRIX.Common.Controls
 		/// <summary>
 		/// Обрабатывает контролы на валидность
 		/// </summary>
-		public void ValidateControls(ValidationContext m_Validator)
+		public void ValidateControls(ValidationContext context)
 		{		
-			m_Validator.ValidatePostIndex(txtIndex);
+			context.ValidatePostIndex(txtIndex);
 
 			if(m_IsRequired)
 			{
-				m_Validator.ValidateRequired(cmbRegion);
-                m_Validator.ValidateRequired(textBoxRegion);
-				m_Validator.ValidateRequired(txtCity);
-				m_Validator.ValidateRequired(txtAddr);			
+				context.ValidateRequired(cmbRegion);
+                context.ValidateRequired(textBoxRegion);
+				context.ValidateRequired(txtCity);
+				context.ValidateRequired(txtAddr);			
 			}
 			else if (txtIndex.Text != string.Empty || txtCity.Text != string.Empty || 
 				txtAddr.Text != string.Empty)
 			{
-				m_Validator.ValidateRequired(cmbRegion);			
+				context.ValidateRequired(cmbRegion);			
 			}
 		}
 		#endregion
