@@ -117,7 +117,7 @@ namespace GALRIRIX.Filters.Controls
 		public IFilterItem GetModifiedFilterItem()
 		{
 			// Retrieve a copy of the editor's FilterItem and return it to the container
-			m_FilterItem = (IFilterItem)((ICloneable)m_Editor.FilterItem).Clone();
+			m_FilterItem = (IFilterItem)m_Editor.FilterItem.Clone();
 			if (m_NodeTag.wrapper != null)
 				m_FilterItem = (CustomFilterItem)m_NodeTag.wrapper.Wrap(m_FilterItem);
 			return m_FilterItem;
@@ -144,7 +144,7 @@ namespace GALRIRIX.Filters.Controls
 			{
 				this.groupBoxFilterCondition.Controls.Clear();
 				// Cast to usercontrol
-				UserControl control = ( (IFieldValueEditor) m_Editor) as UserControl;
+				UserControl control = m_Editor as UserControl;
 				control.Dock = DockStyle.Fill;
 				control.Location = location;
 				control.Width = width;
