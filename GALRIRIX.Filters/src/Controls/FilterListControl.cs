@@ -250,7 +250,7 @@ namespace GALRIRIX.Filters.Controls
 			this.listBoxFilters.Size = new System.Drawing.Size(175, 264);
 			this.listBoxFilters.TabIndex = 0;
 			this.listBoxFilters.DoubleClick += new System.EventHandler(this.listBoxFilters_DoubleClick);
-			this.listBoxFilters.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+			this.listBoxFilters.SelectedIndexChanged += new System.EventHandler(this.listBoxFilters_SelectedIndexChanged);
 			this.listBoxFilters.KeyDown += new System.Windows.Forms.KeyEventHandler(this.listBoxFilters_KeyDown);
 			// 
 			// AddFilterButton
@@ -455,7 +455,7 @@ namespace GALRIRIX.Filters.Controls
 			RemoveFilter();
 		}
 		// реакция на изменение выделения
-		private void listBox1_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void listBoxFilters_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// Must come before IsStandartFilter, which reads CurrentItem.
 			CurrentItem = this.listBoxFilters.SelectedIndex;
