@@ -81,7 +81,7 @@ namespace GALRIRIX.Filters.Controls
 			groupBoxFilterCondition.Size = new Size(width-20, height);
            
 			// Resize control
-			this.Size = new Size(width, height + 20);;
+			this.Size = new Size(width, height + 20);
 			return this.Height;
 		}
 
