@@ -508,8 +508,7 @@ namespace GALRIRIX.Filters.Controls
 
 		private void RemoveFilter()
 		{
-			bool yes = Alert.YesNo(this, "Вы действительно хотите удалить " + CurrentFilter.Name);
-			if (yes != true)
+			if (!Alert.YesNo(this, "Вы действительно хотите удалить " + CurrentFilter.Name))
 			{
 				return;
 			}

@@ -79,8 +79,7 @@ namespace GALRIRIX.Filters.Dialogs
 			
 			// Sized to hold the list and the conditions editor side by side: with the designer
 			// sizes, 190 + 500 by 400 gives a 690 by 400 client area.
-			Size newSize = new Size(m_FilterListControl.Size.Width + m_FilterConditionsControl.Size.Width, m_FilterListControl.Size.Height);
-			this.ClientSize = newSize;
+			this.ClientSize = new Size(m_FilterListControl.Size.Width + m_FilterConditionsControl.Size.Width, m_FilterListControl.Size.Height);
 			
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
