@@ -160,7 +160,7 @@ namespace GALRIRIX.ReportLib
 			{
 				if ( element.Kind == ElementKind.AUTO )	// hide automatics
 					continue;
-				IElementWidget wgt = WidgetFactory.TheInstance.Produce(element.Name) as IElementWidget;
+				IElementWidget wgt = WidgetFactory.TheInstance.Produce(element.Name);
 				UserControl wd = (UserControl)wgt;
 				_widgets[element] = wgt;
 				// bind them for init
