@@ -75,10 +75,6 @@ namespace GALRIRIX.ReportLib
 		/// </summary>
 		public void OpenDoc(string template, string content, string caption)
 		{
-			object bVal = false;
-			object ReadOnly  = false;
-			object Visible   = false;
-
 			_CreateWordApp(true);
 
 			//$ дабленируем файл шаблона, чтобы не увеличивать счетчик ссылок на шаблон
