@@ -149,9 +149,9 @@ namespace GALRIRIX.ReportLib
 			_wordDoc = _wordApp.Documents.Open(ref tfname, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
 
 			//!! параметр после нужно задавать как object чтобы он мог модифицироватья в момент выполнения
-			object f = (int)Word.WdSaveFormat.wdFormatDocument;
+			object format = (int)Word.WdSaveFormat.wdFormatDocument;
 			object tgtFile = Path.Combine(Config.TheInstance.TmpDir, "doc"+DateTime.Now.Ticks+".doc");
-			_wordDoc.SaveAs(ref tgtFile, ref f, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
+			_wordDoc.SaveAs(ref tgtFile, ref format, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
 			_wordDoc.Close(ref tfalse, ref MISSING, ref MISSING);
 			_wordDoc = _wordApp.Documents.Add(ref tgtFile, ref MISSING, ref MISSING, ref MISSING);
 			_wordDoc.ActiveWindow.Caption = caption;
