@@ -122,7 +122,7 @@ namespace GALRIRIX.Filters.Controls
                     bool selected = false;
                     if (value != null)
                     {
-                        foreach (object o in ((LookupFieldFilter)(object)value).ValuesToCompareWith)
+                        foreach (object o in ((LookupFieldFilter)value).ValuesToCompareWith)
                         {
                             object v = _metainfo.LookupSpec.GetMemberToSelect(o);
                             if (real_name.Equals(v))
@@ -145,7 +145,7 @@ namespace GALRIRIX.Filters.Controls
         {
             get { return _metainfo; }
 
-            set { _metainfo = (ALookupFISpec)(object)value; }
+            set { _metainfo = (ALookupFISpec)value; }
         }
 
 

@@ -53,14 +53,14 @@ namespace GALRIRIX.Filters.Interface
 		/// <param name="home">объект, являющийся родителем</param>
 		public override IFieldValueEditor CreateEditor(object home) {
 			// The home argument is not used; every call returns a new editor.
-			return (IFieldValueEditor) new EditStringValue();
+			return new EditStringValue();
 		}
 
         public StringFieldFilter CreateField(CompareStringVariants compareMode, string valueToCompareWith, bool isfilled) {
             StringFieldFilter filter = new StringFieldFilter(this, isfilled);
             filter.CompareStringVariant = compareMode;
             filter.ValueToCompareWith = valueToCompareWith;
-            return (StringFieldFilter)filter;
+            return filter;
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace GALRIRIX.Filters.Interface
             StringFieldFilter filter = new StringFieldFilter(this, isfilled);
             filter.CompareStringVariant = compareMode;
             filter.ValueToCompareWith = valueToCompareWith;
-            return (StringFieldFilter)filter;
+            return filter;
         }
 
         /// <summary>
@@ -102,14 +102,14 @@ namespace GALRIRIX.Filters.Interface
 		/// </summary>
 		/// <param name="home">объект, являющийся родителем</param>
 		public override IFieldValueEditor CreateEditor(object home) {
-			return (IFieldValueEditor) new EditStringValue();
+			return new EditStringValue();
 		}
 
         public StringOrFieldFilter CreateField(CompareStringVariants compareMode, string valueToCompareWith, bool isfilled) {
             StringOrFieldFilter filter = new StringOrFieldFilter(this, isfilled);
             filter.CompareStringVariant = compareMode;
             filter.ValueToCompareWith = valueToCompareWith;
-            return (StringOrFieldFilter)filter;
+            return filter;
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace GALRIRIX.Filters.Interface
             StringOrFieldFilter filter = new StringOrFieldFilter(this, isfilled);
             filter.CompareStringVariant = compareMode;
             filter.ValueToCompareWith = valueToCompareWith;
-            return (StringOrFieldFilter)filter;
+            return filter;
         }
 
         protected SOrFISpec(SerializationInfo info, StreamingContext context) : base(info, context) {

@@ -76,7 +76,7 @@ namespace GALRIRIX.Filters.Interface
 			// The stored value is wrapped by the comparison kind's format string, so the parameter
 			// holds the formatted value, not the raw text.
 			value = string.Format(CompareVariant.GetFormatParameterValue(this.CompareStringVariant), this.ValueToCompareWith);
-			parameters.Add(new SqlParameter(this.FieldSpec.ParamName + number, (string)value));
+			parameters.Add(new SqlParameter(this.FieldSpec.ParamName + number, value));
         }
 
         public override void PrepareParameters(int number, Hashtable parameters)
