@@ -165,9 +165,9 @@ namespace GALRIRIX.Filters.Controls
        
         private void comboBoxCompareVariants_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			// Only index 3 shows the second date row: the second text box, its picker, its
+			// Only the Interval entry shows the second date row: the second text box, its picker, its
 			// current-date check box and both labels.
-			bool IsVisible = comboBoxCompareVariants.SelectedIndex == 3;
+			bool IsVisible = comboBoxCompareVariants.SelectedIndex == (int)CompareDateVariants.Interval;
 			pkrDate2.Visible = IsVisible;
 			txtDate2.Visible = IsVisible;
 			label1.Visible = IsVisible;
