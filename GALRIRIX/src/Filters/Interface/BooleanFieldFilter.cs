@@ -37,9 +37,9 @@ namespace GALRIRIX.Filters.Interface
 		{
 			if (FieldSpec is FFilterItemSpec)
 			{
-				FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
-				text.Append(specs.GetTableName(table_number)).Append(".").Append(specs.FieldName);
-				text.Append(" = ").Append(specs.ParamName).Append(number);
+				FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+				text.Append(spec.GetTableName(table_number)).Append(".").Append(spec.FieldName);
+				text.Append(" = ").Append(spec.ParamName).Append(number);
 			}
 		}
 
@@ -47,8 +47,8 @@ namespace GALRIRIX.Filters.Interface
 		{
 			if (FieldSpec is FFilterItemSpec)
 			{
-				FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
-				parameters.Add(new SqlParameter(specs.ParamName + number.ToString(), ValueToCompareWith));
+				FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+				parameters.Add(new SqlParameter(spec.ParamName + number.ToString(), ValueToCompareWith));
 			}
 		}
 		
@@ -56,8 +56,8 @@ namespace GALRIRIX.Filters.Interface
 		{
 			if (FieldSpec is FFilterItemSpec)
 			{
-				FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
-				parameters.Add(specs.ParamName + number.ToString(), ValueToCompareWith);
+				FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+				parameters.Add(spec.ParamName + number.ToString(), ValueToCompareWith);
 			}
 		}
 		

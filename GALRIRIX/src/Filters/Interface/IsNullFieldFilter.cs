@@ -13,17 +13,17 @@ namespace GALRIRIX.Filters.Interface
 
 		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
 		{
-			FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
 			text.Append("cast(case isnull(");
-			text.Append(specs.GetTableName(table_number)).Append(".").Append(specs.FieldName);
+			text.Append(spec.GetTableName(table_number)).Append(".").Append(spec.FieldName);
 			text.Append(",'8167D740-6DAF-43C7-92AD-EA37FD4C36EC') when '8167D740-6DAF-43C7-92AD-EA37FD4C36EC' then 1 else 0 end as bit)");
-			text.Append(" = ").Append(specs.ParamName).Append(number);
+			text.Append(" = ").Append(spec.ParamName).Append(number);
 		}
 
 		public override object Clone()
 		{
-			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
-			IsNullFieldFilter result = new IsNullFieldFilter(parentcloned);
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			IsNullFieldFilter result = new IsNullFieldFilter(spec);
 			result.ValueToCompareWith = this.ValueToCompareWith;
 			result.IsFilled = this.IsFilled;
 			return result;

@@ -13,8 +13,8 @@ namespace GALRIRIX.Filters.Interface
 
 		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
 		{
-			FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
-			FKGuidFieldD fk = (FKGuidFieldD)specs.map;
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			FKGuidFieldD fk = (FKGuidFieldD)spec.map;
 			ITableD parent_table = fk.LinkTo;
 			KFieldD parent_key = KFieldD.FindFirst(parent_table.Fields);
 			
@@ -38,8 +38,8 @@ namespace GALRIRIX.Filters.Interface
 		
 		public override object Clone()
 		{
-			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
-			LinkIsExistFilter result = new LinkIsExistFilter(parentcloned);
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			LinkIsExistFilter result = new LinkIsExistFilter(spec);
 			result.ValueToCompareWith = this.ValueToCompareWith;
 			result.IsFilled = this.IsFilled;
 			return result;

@@ -13,19 +13,19 @@ namespace GALRIRIX.Filters.Interface
 
 		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
 		{
-			FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
 			text.Append("(");
-			text.Append(specs.TableName).Append(".").Append(specs.FieldName);
+			text.Append(spec.TableName).Append(".").Append(spec.FieldName);
 			text.Append(" is not null");
 			text.Append(")");
 			text.Append(" = ");
-			text.Append(specs.ParamName).Append(number);
+			text.Append(spec.ParamName).Append(number);
 		}
 		
 		public override object Clone()
 		{
-			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
-			NotNullFieldFilter result = new NotNullFieldFilter(parentcloned);
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			NotNullFieldFilter result = new NotNullFieldFilter(spec);
 			result.ValueToCompareWith = this.ValueToCompareWith;
 			result.IsFilled = this.IsFilled;
 			return result;

@@ -13,17 +13,17 @@ namespace GALRIRIX.Filters.Interface
 
 		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
 		{
-			FFilterItemSpec specs = (FFilterItemSpec)FieldSpec;
-			text.Append("(").Append(specs.TableName).Append(".").Append(specs.FieldName).Append(" is ");
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			text.Append("(").Append(spec.TableName).Append(".").Append(spec.FieldName).Append(" is ");
 			text.Append("null)");
 			text.Append(" = ");
-			text.Append(specs.ParamName).Append(number);
+			text.Append(spec.ParamName).Append(number);
 		}
 
 		public override object Clone()
 		{
-			FFilterItemSpec parentcloned = (FFilterItemSpec)FieldSpec;
-			NullFieldFilter result = new NullFieldFilter(parentcloned);
+			FFilterItemSpec spec = (FFilterItemSpec)FieldSpec;
+			NullFieldFilter result = new NullFieldFilter(spec);
 			result.ValueToCompareWith = this.ValueToCompareWith;
 			result.IsFilled = this.IsFilled;
 			return result;

@@ -13,14 +13,14 @@ namespace GALRIRIX.Filters.Interface
 
 		public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
 		{
-			SimpleTextFSpec specs = (SimpleTextFSpec)FieldSpec;
-			text.Append(ValueToCompareWith ? specs._where_condition : "(1=1)");
+			SimpleTextFSpec spec = (SimpleTextFSpec)FieldSpec;
+			text.Append(ValueToCompareWith ? spec._where_condition : "(1=1)");
 		}
 
 		public override object Clone()
 		{
-			SimpleTextFSpec parentcloned = (SimpleTextFSpec)FieldSpec;
-			SimpleTextFilter result = new SimpleTextFilter(parentcloned);
+			SimpleTextFSpec spec = (SimpleTextFSpec)FieldSpec;
+			SimpleTextFilter result = new SimpleTextFilter(spec);
 			result.ValueToCompareWith = this.ValueToCompareWith;
 			result.IsFilled = this.IsFilled;
 			return result;
