@@ -48,24 +48,24 @@ namespace GALRIRIX.Filters.Interface
 			}	
 			if (count == 1)
 			{
-				object obj1 = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[0]);
-				text.Append(" - ").Append(obj1);				
+				object firstShown = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[0]);
+				text.Append(" - ").Append(firstShown);				
 				return;
 			}
 			if (count == 2)
 			{
-				object obj1 = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[0]);
-				object obj2 = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[1]);
-				text.Append(" - ").Append(obj1).Append(" либо ").Append(obj2);				
+				object firstShown = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[0]);
+				object secondShown = FieldSpec.LookupSpec.GetMemberToShowInList(this.ValuesToCompareWith[1]);
+				text.Append(" - ").Append(firstShown).Append(" либо ").Append(secondShown);				
 				return;
 			}
 			text.Append(" - из списка (");
-            Delimitator data = new Delimitator(text, ", ");
+            Delimitator del = new Delimitator(text, ", ");
             foreach (object value in this.ValuesToCompareWith)
             {
-                data.SafeAppendDelimiter();
-				object obj = FieldSpec.LookupSpec.GetMemberToShowInList(value);
-				text.Append(obj);
+                del.SafeAppendDelimiter();
+				object shown = FieldSpec.LookupSpec.GetMemberToShowInList(value);
+				text.Append(shown);
             }
 			text.Append(")");				
         }
@@ -73,14 +73,14 @@ namespace GALRIRIX.Filters.Interface
         public override void PrepareWhereCondition(int number, StringBuilder text, ITableD table, int table_number)
         {
 			text.Append("(");
-            Delimitator data = new Delimitator(text, " or ");
+            Delimitator del = new Delimitator(text, " or ");
             // With no values the condition becomes '(0=0)', which every row meets, matching the
             // any-value description.
             if( this.ValuesToCompareWith.Count == 0 ) {
                 text.Append("0=0");
             } else {
                 for (int i = 0; i < this.ValuesToCompareWith.Count; i++) {
-                    data.SafeAppendDelimiter();
+                    del.SafeAppendDelimiter();
                     text.Append(this.FieldSpec.GetTableName(table_number)).Append(".").Append(this.FieldSpec.FieldName);
                     // For example, number 2 with two values gives '(t.F = P2_0 or t.F = P2_1)',
                     // where t is the table name, F the field and P the ParamName.
