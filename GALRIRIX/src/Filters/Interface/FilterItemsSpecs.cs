@@ -330,13 +330,13 @@ namespace GALRIRIX.Filters.Interface
 	{
 		// The current level is listed with its child categories. Ancestors add only their own
 		// specs and sub-filters, all at indent 0 with no wrapper.
-		FilterItemsSpecs s1 = this;
-		 AddNodes(list, 0, s1, null, true, "");
-		s1 = s1.Parent;
-		while (s1 != null)
+		FilterItemsSpecs level = this;
+		 AddNodes(list, 0, level, null, true, "");
+		level = level.Parent;
+		while (level != null)
 		{
-		 AddNodes(list, 0, s1, null, false, "");
-		 s1 = s1.Parent;
+		 AddNodes(list, 0, level, null, false, "");
+		 level = level.Parent;
 		}
 	}
 
