@@ -17,7 +17,7 @@ namespace GALRIRIX.Filters.Controls
 	{
 		private FilterItemSpec _metainfo;
 		private System.ComponentModel.IContainer components = null;
-		private OnModify f;
+		private OnModify filterChanged;
 		private ComboBox comboBoxCompareVariants;
 		internal System.Windows.Forms.TextBox txtValue;
 		private IStringFilter item;
@@ -27,12 +27,12 @@ namespace GALRIRIX.Filters.Controls
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				f += value;
+				filterChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				f -= value;
+				filterChanged -= value;
 			}
 		}
 
@@ -105,12 +105,12 @@ namespace GALRIRIX.Filters.Controls
 
 		private void lstCompareVariants_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			if (f != null) f(true);
+			if (filterChanged != null) filterChanged(true);
 		}
 
 		private void txtValue_TextChanged(object sender, System.EventArgs e)
 		{
-			if (f != null) f(true);
+			if (filterChanged != null) filterChanged(true);
 		}
 
 		public IFilterItem FilterItem
