@@ -92,8 +92,7 @@ namespace GALRIRIX.Filters.Interface
 		public override void GetMandatoryTables(System.Collections.Hashtable TableNames)
 		{
 			FKGuidFieldD fk = (FKGuidFieldD)map;
-			ITableD table2 = fk.LinkTo;
-			table2.GetTables(TableNames);
+			fk.LinkTo.GetTables(TableNames);
 		}
 
 		#region Serialization
