@@ -202,7 +202,6 @@ namespace GALRIRIX.Filters.Interface
 
 	private void add_to_parent(FilterItemsSpecs _parent)
 	{
-	  _Table = _Table;
 	  this._parent = _parent;
 	  // The new child is first pushed to the head of the parent's list, then swapped past each
 	  // leading sibling whose SubClassName compares greater. With siblings C, A and a new B, the
