@@ -202,7 +202,6 @@ namespace GALRIRIX.Filters.Interface
 
 	private void add_to_parent(FilterItemsSpecs _parent)
 	{
-	  _Table = _Table;
 	  this._parent = _parent;
 	  // The new child is first pushed to the head of the parent's list, then swapped past each
 	  // leading sibling whose SubClassName compares greater. With siblings C, A and a new B, the
@@ -330,13 +329,13 @@ namespace GALRIRIX.Filters.Interface
 	{
 		// The current level is listed with its child categories. Ancestors add only their own
 		// specs and sub-filters, all at indent 0 with no wrapper.
-		FilterItemsSpecs s1 = this;
-		 AddNodes(list, 0, s1, null, true, "");
-		s1 = s1.Parent;
-		while (s1 != null)
+		FilterItemsSpecs level = this;
+		 AddNodes(list, 0, level, null, true, "");
+		level = level.Parent;
+		while (level != null)
 		{
-		 AddNodes(list, 0, s1, null, false, "");
-		 s1 = s1.Parent;
+		 AddNodes(list, 0, level, null, false, "");
+		 level = level.Parent;
 		}
 	}
 
