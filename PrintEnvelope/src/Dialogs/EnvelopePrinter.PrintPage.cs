@@ -14,16 +14,16 @@ namespace Dialogs
 
             // Уведомления ф.119 печатаются на своём бланке, по две страницы (лицевая и оборотная) на адресата
             PaperSize paper = e.PageSettings.PaperSize;
-            optionFlag = PrinterCapabilities.PaperSizesMatch(paper, PrintEnvelope.PrintEnvelope.Form119Size);
-            int pagesPerData = optionFlag ? 2 : 1;
-            int sizeIndex = optionFlag ? (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.Form119 : (int)EnvelopeSettings.GetInstance().envelopeSize;
+            form119Page = PrinterCapabilities.PaperSizesMatch(paper, PrintEnvelope.PrintEnvelope.Form119Size);
+            int pagesPerData = form119Page ? 2 : 1;
+            int sizeIndex = form119Page ? (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.Form119 : (int)EnvelopeSettings.GetInstance().envelopeSize;
             currentData = dataArray[currentPage / pagesPerData];
-            printFlag = !printDocument.PrintController.IsPreview;
+            printing = !printDocument.PrintController.IsPreview;
 
             // Страница рисуется в миллиметрах через мировое преобразование, а единица страницы - родная
             // для поверхности (точки просмотра, пункты принтера): libgdiplus в Mono не переводит
             // координаты текста в единицы страницы. Шрифты поэтому заданы в мировых единицах (мм).
-            graphics.PageUnit = printFlag ? System.Drawing.GraphicsUnit.Point : System.Drawing.GraphicsUnit.Pixel;
+            graphics.PageUnit = printing ? System.Drawing.GraphicsUnit.Point : System.Drawing.GraphicsUnit.Pixel;
             System.Drawing.RectangleF surface = graphics.VisibleClipBounds;
             if (e.PageSettings.Landscape && surface.Height > surface.Width)
             {
@@ -31,20 +31,20 @@ namespace Dialogs
                 graphics.TranslateTransform(0F, surface.Height);
                 graphics.RotateTransform(-90F);
             }
-            if (printFlag)
+            if (printing)
                 graphics.ScaleTransform(72F / 25.4F, 72F / 25.4F);
             else
                 graphics.ScaleTransform(graphics.DpiX / 25.4F, graphics.DpiY / 25.4F);
 
             // На принтере начало координат смещено на непечатаемое поле
             printOffset = PointF.Empty;
-            if (printFlag)
+            if (printing)
             {
                 PointF offset = PrinterCapabilities.GetPhysicalOffset(graphics);
                 printOffset = new PointF(-offset.X * 25.4F, -offset.Y * 25.4F);
             }
             // Бланк ф.119 - сам лист; конверт ставится на лист по способу подачи
-            if (optionFlag)
+            if (form119Page)
                 graphics.TranslateTransform(printOffset.X, printOffset.Y);
             else
                 ApplyPageTransform(sizeIndex, e);
@@ -59,14 +59,14 @@ namespace Dialogs
             }
 
             // Разметка (подписи, линии, рамка марки) печатается по выбору, в просмотре видна всегда
-            bool drawFrames = EnvelopeSettings.GetInstance().drawFrames || !printFlag;
+            bool drawFrames = EnvelopeSettings.GetInstance().drawFrames || !printing;
             float marginX = layoutX[sizeIndex, 2];
             float left = 10F - marginX;
             float rowHeight = layoutY[sizeIndex, 4];
             float senderRow = layoutY[sizeIndex, 5];
             float labelWidth = GetMaxLineWidth(new string[] {"От кого", "Откуда", "Кому", "Куда", "Индекс", "Подпись"}, smallFont, graphics);
 
-            if (optionFlag && currentPage % 2 == 1)
+            if (form119Page && currentPage % 2 == 1)
             {
                 // Оборотная сторона ф.119: отправление, кому вручено, подпись
                 float width = layoutX[sizeIndex, 0] - 2F * left;
@@ -86,7 +86,7 @@ namespace Dialogs
             {
                 string toName = currentData.ToName, toAddr = currentData.ToAddr, toIndex = currentData.ToIndex;
                 float senderBottom;
-                if (optionFlag)
+                if (form119Page)
                 {
                     // Лицевая сторона ф.119: уведомление возвращается отправителю
                     toName = currentData.FromName; toAddr = currentData.FromAddr; toIndex = currentData.FromIndex;
@@ -120,7 +120,7 @@ namespace Dialogs
                 float digitsY = layoutY[sizeIndex, 1];
                 if (drawFrames)
                 {
-                    if (!printFlag) graphics.DrawRectangle(thinPen, 0F, 0F, layoutX[sizeIndex, 0], layoutY[sizeIndex, 0]); // край конверта на листе
+                    if (!printing) graphics.DrawRectangle(thinPen, 0F, 0F, layoutX[sizeIndex, 0], layoutY[sizeIndex, 0]); // край конверта на листе
                     DrawStampSquare(graphics, layoutX[sizeIndex, 1], layoutY[sizeIndex, 6] + 12.5F);
                     for (int position = 0; position < 6; position++)
                     {
@@ -137,7 +137,7 @@ namespace Dialogs
                 float lineHeight = graphics.MeasureString("Конверт напечатан", smallFont).Height;
                 float noticeBaseY = digitsY + 27F;
                 float bannerBottom = noticeBaseY - 30F - 2F * lineHeight - 1F;
-                if (!optionFlag) DrawBanner(graphics, bannerImage, bannerX, bannerY, 0F, bannerBottom + 30F, bannerPosition, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
+                if (!form119Page) DrawBanner(graphics, bannerImage, bannerX, bannerY, 0F, bannerBottom + 30F, bannerPosition, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
                 DrawFreeVersionNotice(graphics, sizeIndex, left, noticeBaseY, bannerBottom + 5F, senderBottom + 2F, marginX, toLeft - 5F, 10F);
             }
 

@@ -125,8 +125,8 @@ namespace Dialogs
         private System.Drawing.Printing.PrintDocument printDocument;
         private PrintEnvelope.PrintEnvelope.PrintEnvelopeData[] dataArray;
         private PrintEnvelope.PrintEnvelope.PrintEnvelopeData currentData;
-        private bool printFlag;
-        private bool optionFlag;
+        private bool printing;
+        private bool form119Page;
 
         private System.Drawing.Pen thinPen = null;
         private System.Drawing.Brush textBrush = null;
