@@ -606,15 +606,15 @@ namespace PrintEnvelope
 
 			m_EnvCount = m_DataArr.GetLength(0);
 
-			int n = 0;
+			int printerCount = 0;
 			try
 			{
-				n = System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count;
+				printerCount = System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count;
 			}
 			catch
 			{
 			}
-			m_okNoPrinter = n <= 0;
+			m_okNoPrinter = printerCount <= 0;
 			if (m_okNoPrinter)
 				PreviewControl.Visible = false;
 			else if (m_Document != null)
@@ -648,16 +648,16 @@ namespace PrintEnvelope
 		}
 		private void FillPaperSize()
 		{
-			System.Drawing.Printing.PaperSize CP, PP;
+			System.Drawing.Printing.PaperSize envelopePaper, printerPaper;
 			for (EnvelopeSize size = EnvelopeSize.EnvelopeC6; (int)size < 6; size += 1)
 			{
-				CP = PrintEnvelope.PaperSizes[(int)size];
-				PP = null;
-				if (m_Document != null) PP = PrinterCapabilities.FindMatchingPaperSize(CP, m_Document.PrinterSettings.PaperSizes);
-				if (PP != null)
-					PaperSizeComboBox.Items.Add(CP.PaperName + " - " + PP.PaperName);
+				envelopePaper = PrintEnvelope.PaperSizes[(int)size];
+				printerPaper = null;
+				if (m_Document != null) printerPaper = PrinterCapabilities.FindMatchingPaperSize(envelopePaper, m_Document.PrinterSettings.PaperSizes);
+				if (printerPaper != null)
+					PaperSizeComboBox.Items.Add(envelopePaper.PaperName + " - " + printerPaper.PaperName);
 				else
-					PaperSizeComboBox.Items.Add(CP.PaperName);
+					PaperSizeComboBox.Items.Add(envelopePaper.PaperName);
 				if (m_Document != null)
 				{
 					if (size == EnvelopeSettings.GetInstance().envelopeSize) PaperSizeComboBox.SelectedIndex = PaperSizeComboBox.Items.Count - 1;
@@ -720,16 +720,16 @@ namespace PrintEnvelope
 					break;
 				case (int)ToolbarCommand.ZoomOut:
 					{
-						double Temp;
-						Temp = PreviewControl.Zoom / Math.Sqrt(2);
-						PreviewControl.Zoom = Temp >= 0.1 ? Temp : 0.1;
+						double zoom;
+						zoom = PreviewControl.Zoom / Math.Sqrt(2);
+						PreviewControl.Zoom = zoom >= 0.1 ? zoom : 0.1;
 					}
 					break;
 				case (int)ToolbarCommand.ZoomIn:
 					{
-						double Temp;
-						Temp = PreviewControl.Zoom * Math.Sqrt(2);
-						PreviewControl.Zoom = Temp <= 5 ? Temp : 5;
+						double zoom;
+						zoom = PreviewControl.Zoom * Math.Sqrt(2);
+						PreviewControl.Zoom = zoom <= 5 ? zoom : 5;
 					}
 					break;
 				case (int)ToolbarCommand.PrevPage:
@@ -798,15 +798,15 @@ namespace PrintEnvelope
 
 		private void cmbZoom_TextChanged(object sender, System.EventArgs e)
 		{
-			string s = this.ZoomComboBox.Text.Replace("%", "");
-			double Temp = 100;
+			string zoomText = this.ZoomComboBox.Text.Replace("%", "");
+			double zoom = 100;
 			try
 			{
-				Temp = double.Parse(s);
+				zoom = double.Parse(zoomText);
 			}
 			catch { return; }
-			if (Temp < 10 | Temp > 500) return;
-			PreviewControl.Zoom = Temp / 100;
+			if (zoom < 10 | zoom > 500) return;
+			PreviewControl.Zoom = zoom / 100;
 			if (ZoomComboBox.Focused && ZoomComboBox.SelectedIndex < 0) return; // значение набирается: текст не переписывать
 			SyncUIData();
 			PreviewControl.Focus();
@@ -816,14 +816,14 @@ namespace PrintEnvelope
 		{
 			if (e.KeyValue == 107) //+
 			{
-				double Temp;
-				Temp = PreviewControl.Zoom * Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(Temp <= 5 ? Temp : 5);
+				double zoom;
+				zoom = PreviewControl.Zoom * Math.Sqrt(2);
+				PreviewControl.Zoom = Convert.ToDouble(zoom <= 5 ? zoom : 5);
 			}
 			else if (e.KeyValue == 109) //-
 			{
-				double Temp = PreviewControl.Zoom / Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(Temp >= 0.1 ? Temp : 0.1);
+				double zoom = PreviewControl.Zoom / Math.Sqrt(2);
+				PreviewControl.Zoom = Convert.ToDouble(zoom >= 0.1 ? zoom : 0.1);
 			}
 			if (e.KeyValue == 107 || e.KeyValue == 109) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			if (PreviewControl.ContainsFocus)
@@ -885,9 +885,9 @@ namespace PrintEnvelope
 		}
 		private void ShowPrintDialog()
 		{
-			System.Windows.Forms.PrintDialog PD = new System.Windows.Forms.PrintDialog();
-			PD.Document = m_Document;
-			if (PD.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+			System.Windows.Forms.PrintDialog printDialog = new System.Windows.Forms.PrintDialog();
+			printDialog.Document = m_Document;
+			if (printDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
 				if (m_okEnvelopeOrF119)
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSize.Form119);
@@ -906,14 +906,14 @@ namespace PrintEnvelope
 		}
 		private void ShowFormEditData()
 		{
-			FormEnvelopeData FormEnvelopeData1 = new FormEnvelopeData();
-			int Result = Convert.ToInt32(PreviewControl.StartPage / Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1));
-			FormEnvelopeData1.Data = m_DataArr[Result];
-			if (FormEnvelopeData1.ShowDialog(this) == DialogResult.OK)
+			FormEnvelopeData dataForm = new FormEnvelopeData();
+			int dataIndex = Convert.ToInt32(PreviewControl.StartPage / Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1));
+			dataForm.Data = m_DataArr[dataIndex];
+			if (dataForm.ShowDialog(this) == DialogResult.OK)
 			{
-				string sFromName = FormEnvelopeData1.Data.FromName;
-				string sFromAddr = FormEnvelopeData1.Data.FromAddr;
-				string sFromIndex = FormEnvelopeData1.Data.FromIndex;
+				string sFromName = dataForm.Data.FromName;
+				string sFromAddr = dataForm.Data.FromAddr;
+				string sFromIndex = dataForm.Data.FromIndex;
 				foreach (PrintEnvelopeData d in m_DataArr)
 				{
 					d.FromName = sFromName;
@@ -922,7 +922,7 @@ namespace PrintEnvelope
 				}
 				PreviewControl.InvalidatePreview();
 			}
-			FormEnvelopeData1.Dispose();
+			dataForm.Dispose();
 		}
 	}
 }
