@@ -65,15 +65,15 @@ namespace Dialogs
                 switch (EnvelopeSettings.GetInstance().lineUpMode)
                 {
                     case EnvelopeSettings.LineUpMode.ModeUpLeft:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), printOffset.Y);
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, printOffset.Y);
                         break;
 
                     case EnvelopeSettings.LineUpMode.ModeUpCenter:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), System.Convert.ToSingle(0.5 * (paperHeight - envelopeHeight) + printOffset.Y));
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, System.Convert.ToSingle(0.5 * (paperHeight - envelopeHeight) + printOffset.Y));
                         break;
 
                     case EnvelopeSettings.LineUpMode.ModeUpRight:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), System.Convert.ToSingle(paperHeight - envelopeHeight + printOffset.Y));
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, paperHeight - envelopeHeight + printOffset.Y);
                         break;
                 }
             }
@@ -203,7 +203,7 @@ namespace Dialogs
                             break;
                         }
 
-                        PointF point = new PointF(x + System.Convert.ToSingle(digitStrokes[digit, stroke] * 5.0F), y + System.Convert.ToSingle(digitStrokes[digit, stroke + 1] * 5.0F));
+                        PointF point = new PointF(x + digitStrokes[digit, stroke] * 5.0F, y + digitStrokes[digit, stroke + 1] * 5.0F);
                         if (stroke > 0) graphics.DrawLine(digitPen, previousPoint, point);
                         previousPoint = point;
                     }

@@ -818,12 +818,12 @@ namespace PrintEnvelope
 			{
 				double zoom;
 				zoom = PreviewControl.Zoom * Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(zoom <= 5 ? zoom : 5);
+				PreviewControl.Zoom = zoom <= 5 ? zoom : 5;
 			}
 			else if (e.KeyValue == 109) //-
 			{
 				double zoom = PreviewControl.Zoom / Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(zoom >= 0.1 ? zoom : 0.1);
+				PreviewControl.Zoom = zoom >= 0.1 ? zoom : 0.1;
 			}
 			if (e.KeyValue == 107 || e.KeyValue == 109) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			if (PreviewControl.ContainsFocus)
@@ -833,7 +833,7 @@ namespace PrintEnvelope
 					if (m_CurrentEnv < m_EnvCount - 1)
 					{
 						m_CurrentEnv += 1;
-						PreviewControl.StartPage = m_CurrentEnv * Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1);
+						PreviewControl.StartPage = m_CurrentEnv * (m_okEnvelopeOrF119 ? 2 : 1);
 					}
 				}
 				if (e.KeyValue == 33) //PGUP
@@ -841,7 +841,7 @@ namespace PrintEnvelope
 					if (m_CurrentEnv > 0)
 					{
 						m_CurrentEnv -= 1;
-						PreviewControl.StartPage = m_CurrentEnv * Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1);
+						PreviewControl.StartPage = m_CurrentEnv * (m_okEnvelopeOrF119 ? 2 : 1);
 					}
 				}
 				SyncUIData();
@@ -907,7 +907,7 @@ namespace PrintEnvelope
 		private void ShowFormEditData()
 		{
 			FormEnvelopeData dataForm = new FormEnvelopeData();
-			int dataIndex = Convert.ToInt32(PreviewControl.StartPage / Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1));
+			int dataIndex = PreviewControl.StartPage / (m_okEnvelopeOrF119 ? 2 : 1);
 			dataForm.Data = m_DataArr[dataIndex];
 			if (dataForm.ShowDialog(this) == DialogResult.OK)
 			{

@@ -41,7 +41,7 @@ namespace PrintEnvelope
 
         public static void ShowPrintPreview()
         {
-            ShowPrintPreviewWithBanner((IWin32Window)null, (Image)null, 0f, 0f, 0);
+            ShowPrintPreviewWithBanner(null, null, 0f, 0f, 0);
         }
 
         public static void ShowPrintPreviewWithBanner(IWin32Window owner, Image Banner, float Banner_X, float Banner_Y, int Banner_Pos)
