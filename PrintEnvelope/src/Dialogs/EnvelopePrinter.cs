@@ -51,7 +51,7 @@ namespace Dialogs
 
             if (printerPaper == null)
             {
-                if (sizeIndex == 3 || sizeIndex == 4) // Для конвертов больше стандартного А4 - принудительный размер листа на печать
+                if (sizeIndex == (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.EnvelopeC4 || sizeIndex == (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.EnvelopeB4) // Для конвертов больше стандартного А4 - принудительный размер листа на печать
                 {
                     paperHeight = 297.0F;
                     paperWidth = 420.0F;

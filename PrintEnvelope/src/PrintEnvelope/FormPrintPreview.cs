@@ -649,7 +649,7 @@ namespace PrintEnvelope
 		private void FillPaperSize()
 		{
 			System.Drawing.Printing.PaperSize envelopePaper, printerPaper;
-			for (EnvelopeSize size = EnvelopeSize.EnvelopeC6; (int)size < 6; size += 1)
+			for (EnvelopeSize size = EnvelopeSize.EnvelopeC6; size < EnvelopeSize.Form119; size += 1)
 			{
 				envelopePaper = PrintEnvelope.PaperSizes[(int)size];
 				printerPaper = null;
@@ -674,8 +674,8 @@ namespace PrintEnvelope
 			{
 				MainToolBar.Buttons[(int)ToolbarCommand.PrevPage].Enabled = (m_CurrentEnv > 0);
 				MainToolBar.Buttons[(int)ToolbarCommand.NextPage].Enabled = (m_CurrentEnv < m_EnvCount - 1);
-				MainToolBar.Buttons[15].Pushed = EnvelopeSettings.GetInstance().drawFrames;
-				MainToolBar.Buttons[16].Pushed = EnvelopeSettings.GetInstance().drawBigDigits;
+				MainToolBar.Buttons[(int)ToolbarCommand.ShowFrames].Pushed = EnvelopeSettings.GetInstance().drawFrames;
+				MainToolBar.Buttons[(int)ToolbarCommand.ShowBigDigits].Pushed = EnvelopeSettings.GetInstance().drawBigDigits;
 			}
 			ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			ZoomStatusPanel.Text = "Масштаб: " + Convert.ToInt32(PreviewControl.Zoom * 100).ToString() + "%";
@@ -685,7 +685,7 @@ namespace PrintEnvelope
 			MenuUpLeft.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpLeft;
 			MenuCenter.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpCenter;
 			MenuUpRight.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpRight;
-			MainToolBar.Buttons[12].ImageIndex = Convert.ToInt32(EnvelopeSettings.GetInstance().lineUpMode) + ImageIndexFormRight;
+			MainToolBar.Buttons[(int)ToolbarCommand.EnvelopeLineUp].ImageIndex = Convert.ToInt32(EnvelopeSettings.GetInstance().lineUpMode) + ImageIndexFormRight;
 		}
 
 		private void cmbPaperSize_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -783,7 +783,7 @@ namespace PrintEnvelope
 				case (int)ToolbarCommand.EnvelopeLineUp:
 					{
 						EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.GetInstance().lineUpMode + 1;
-						if ((int)EnvelopeSettings.GetInstance().lineUpMode > 2) EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
+						if (EnvelopeSettings.GetInstance().lineUpMode > EnvelopeSettings.LineUpMode.ModeUpRight) EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
 						PreviewControl.InvalidatePreview();
 					}
 					break;
@@ -814,21 +814,21 @@ namespace PrintEnvelope
 
 		private void FormPrintPreview_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if (e.KeyValue == 107) //+
+			if (e.KeyValue == (int)Keys.Add)
 			{
 				double zoom;
 				zoom = PreviewControl.Zoom * Math.Sqrt(2);
 				PreviewControl.Zoom = zoom <= 5 ? zoom : 5;
 			}
-			else if (e.KeyValue == 109) //-
+			else if (e.KeyValue == (int)Keys.Subtract)
 			{
 				double zoom = PreviewControl.Zoom / Math.Sqrt(2);
 				PreviewControl.Zoom = zoom >= 0.1 ? zoom : 0.1;
 			}
-			if (e.KeyValue == 107 || e.KeyValue == 109) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
+			if (e.KeyValue == (int)Keys.Add || e.KeyValue == (int)Keys.Subtract) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			if (PreviewControl.ContainsFocus)
 			{
-				if (e.KeyValue == 34) //PGDN
+				if (e.KeyValue == (int)Keys.PageDown)
 				{
 					if (m_CurrentEnv < m_EnvCount - 1)
 					{
@@ -836,7 +836,7 @@ namespace PrintEnvelope
 						PreviewControl.StartPage = m_CurrentEnv * (m_okEnvelopeOrF119 ? 2 : 1);
 					}
 				}
-				if (e.KeyValue == 33) //PGUP
+				if (e.KeyValue == (int)Keys.PageUp)
 				{
 					if (m_CurrentEnv > 0)
 					{

@@ -21,7 +21,7 @@ namespace PrintEnvelope
             new PaperSize("ф.119", MillimetersToHundredths(104), MillimetersToHundredths(148))
         };
 
-        internal static PaperSize Form119Size = PaperSizes[6];
+        internal static PaperSize Form119Size = PaperSizes[(int)EnvelopeSize.Form119];
 
         public PrintEnvelope()
         {
