@@ -41,10 +41,9 @@ namespace Dialogs
 
             g.ReleaseHdc(hdc);
 
-            PointF offset = new
+            return new
                 PointF((System.Convert.ToSingle(offsetX) / pixelsX), //преобразуем в дюймы
                 (System.Convert.ToSingle(offsetY) / pixelsY));
-            return offset;
         }
         private RectangleF PageMargin(Graphics g)
         {
@@ -59,12 +58,11 @@ namespace Dialogs
 
             g.ReleaseHdc(hdc);
 
-            RectangleF margin = new
+            return new
                  RectangleF(System.Convert.ToSingle(offsetX) / pixelsX, //преобразуем в дюймы
                             System.Convert.ToSingle(offsetY) / pixelsY,
                             System.Convert.ToSingle(horzres) / pixelsX,
                             System.Convert.ToSingle(vertres) / pixelsY);
-            return margin;
         }
 
         #endregion
