@@ -213,7 +213,7 @@ namespace xls2xml_wizard
 					((Excel.Range)newWorksheet.Cells[row, 1]).HorizontalAlignment = Excel.Constants.xlCenter;
 				}
 
-				((Excel.Range)newWorksheet.Cells[1, 1]).ColumnWidth = (double)9.29;
+				((Excel.Range)newWorksheet.Cells[1, 1]).ColumnWidth = 9.29;
 				for (int col = 1; col <= intWorksheetCols; col++)
 				{
 					((Excel.Range)newWorksheet.Cells[1, col + 1]).ColumnWidth = ((Excel.Range)oldWorksheet.Cells[1, col]).ColumnWidth;
