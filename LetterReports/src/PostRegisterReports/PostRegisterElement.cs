@@ -75,8 +75,7 @@ namespace PostRegisterReports
             // Дата составления.
             //================
 
-            Contact.NHiber.Home alternateHome = (Contact.NHiber.Home)home;
-            DateTime dtDispatched = alternateHome.TimeProvider.Now.Date;
+            DateTime dtDispatched = ((Contact.NHiber.Home)home).TimeProvider.Now.Date;
 
             AttributeWriter.Assign(DispatchDateAttr, dtDispatched.ToShortDateString());
 
