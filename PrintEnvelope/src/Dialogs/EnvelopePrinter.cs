@@ -51,7 +51,7 @@ namespace Dialogs
 
             if (printerPaper == null)
             {
-                if (sizeIndex == 3 || sizeIndex == 4) // Для конвертов больше стандартного А4 - принудительный размер листа на печать
+                if (sizeIndex == (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.EnvelopeC4 || sizeIndex == (int)PrintEnvelope.PrintEnvelope.EnvelopeSize.EnvelopeB4) // Для конвертов больше стандартного А4 - принудительный размер листа на печать
                 {
                     paperHeight = 297.0F;
                     paperWidth = 420.0F;
@@ -65,15 +65,15 @@ namespace Dialogs
                 switch (EnvelopeSettings.GetInstance().lineUpMode)
                 {
                     case EnvelopeSettings.LineUpMode.ModeUpLeft:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), printOffset.Y);
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, printOffset.Y);
                         break;
 
                     case EnvelopeSettings.LineUpMode.ModeUpCenter:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), System.Convert.ToSingle(0.5 * (paperHeight - envelopeHeight) + printOffset.Y));
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, System.Convert.ToSingle(0.5 * (paperHeight - envelopeHeight) + printOffset.Y));
                         break;
 
                     case EnvelopeSettings.LineUpMode.ModeUpRight:
-                        graphics.TranslateTransform(System.Convert.ToSingle(paperWidth - envelopeWidth + printOffset.X), System.Convert.ToSingle(paperHeight - envelopeHeight + printOffset.Y));
+                        graphics.TranslateTransform(paperWidth - envelopeWidth + printOffset.X, paperHeight - envelopeHeight + printOffset.Y);
                         break;
                 }
             }
@@ -125,8 +125,8 @@ namespace Dialogs
         private System.Drawing.Printing.PrintDocument printDocument;
         private PrintEnvelope.PrintEnvelope.PrintEnvelopeData[] dataArray;
         private PrintEnvelope.PrintEnvelope.PrintEnvelopeData currentData;
-        private bool printFlag;
-        private bool optionFlag;
+        private bool printing;
+        private bool form119Page;
 
         private System.Drawing.Pen thinPen = null;
         private System.Drawing.Brush textBrush = null;
@@ -203,7 +203,7 @@ namespace Dialogs
                             break;
                         }
 
-                        PointF point = new PointF(x + System.Convert.ToSingle(digitStrokes[digit, stroke] * 5.0F), y + System.Convert.ToSingle(digitStrokes[digit, stroke + 1] * 5.0F));
+                        PointF point = new PointF(x + digitStrokes[digit, stroke] * 5.0F, y + digitStrokes[digit, stroke + 1] * 5.0F);
                         if (stroke > 0) graphics.DrawLine(digitPen, previousPoint, point);
                         previousPoint = point;
                     }

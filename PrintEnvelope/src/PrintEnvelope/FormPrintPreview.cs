@@ -606,15 +606,15 @@ namespace PrintEnvelope
 
 			m_EnvCount = m_DataArr.GetLength(0);
 
-			int n = 0;
+			int printerCount = 0;
 			try
 			{
-				n = System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count;
+				printerCount = System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count;
 			}
 			catch
 			{
 			}
-			m_okNoPrinter = n <= 0;
+			m_okNoPrinter = printerCount <= 0;
 			if (m_okNoPrinter)
 				PreviewControl.Visible = false;
 			else if (m_Document != null)
@@ -648,16 +648,16 @@ namespace PrintEnvelope
 		}
 		private void FillPaperSize()
 		{
-			System.Drawing.Printing.PaperSize CP, PP;
-			for (EnvelopeSize size = EnvelopeSize.EnvelopeC6; (int)size < 6; size += 1)
+			System.Drawing.Printing.PaperSize envelopePaper, printerPaper;
+			for (EnvelopeSize size = EnvelopeSize.EnvelopeC6; size < EnvelopeSize.Form119; size += 1)
 			{
-				CP = PrintEnvelope.PaperSizes[(int)size];
-				PP = null;
-				if (m_Document != null) PP = PrinterCapabilities.FindMatchingPaperSize(CP, m_Document.PrinterSettings.PaperSizes);
-				if (PP != null)
-					PaperSizeComboBox.Items.Add(CP.PaperName + " - " + PP.PaperName);
+				envelopePaper = PrintEnvelope.PaperSizes[(int)size];
+				printerPaper = null;
+				if (m_Document != null) printerPaper = PrinterCapabilities.FindMatchingPaperSize(envelopePaper, m_Document.PrinterSettings.PaperSizes);
+				if (printerPaper != null)
+					PaperSizeComboBox.Items.Add(envelopePaper.PaperName + " - " + printerPaper.PaperName);
 				else
-					PaperSizeComboBox.Items.Add(CP.PaperName);
+					PaperSizeComboBox.Items.Add(envelopePaper.PaperName);
 				if (m_Document != null)
 				{
 					if (size == EnvelopeSettings.GetInstance().envelopeSize) PaperSizeComboBox.SelectedIndex = PaperSizeComboBox.Items.Count - 1;
@@ -674,8 +674,8 @@ namespace PrintEnvelope
 			{
 				MainToolBar.Buttons[(int)ToolbarCommand.PrevPage].Enabled = (m_CurrentEnv > 0);
 				MainToolBar.Buttons[(int)ToolbarCommand.NextPage].Enabled = (m_CurrentEnv < m_EnvCount - 1);
-				MainToolBar.Buttons[15].Pushed = EnvelopeSettings.GetInstance().drawFrames;
-				MainToolBar.Buttons[16].Pushed = EnvelopeSettings.GetInstance().drawBigDigits;
+				MainToolBar.Buttons[(int)ToolbarCommand.ShowFrames].Pushed = EnvelopeSettings.GetInstance().drawFrames;
+				MainToolBar.Buttons[(int)ToolbarCommand.ShowBigDigits].Pushed = EnvelopeSettings.GetInstance().drawBigDigits;
 			}
 			ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			ZoomStatusPanel.Text = "Масштаб: " + Convert.ToInt32(PreviewControl.Zoom * 100).ToString() + "%";
@@ -685,7 +685,7 @@ namespace PrintEnvelope
 			MenuUpLeft.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpLeft;
 			MenuCenter.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpCenter;
 			MenuUpRight.Checked = EnvelopeSettings.GetInstance().lineUpMode == EnvelopeSettings.LineUpMode.ModeUpRight;
-			MainToolBar.Buttons[12].ImageIndex = Convert.ToInt32(EnvelopeSettings.GetInstance().lineUpMode) + ImageIndexFormRight;
+			MainToolBar.Buttons[(int)ToolbarCommand.EnvelopeLineUp].ImageIndex = Convert.ToInt32(EnvelopeSettings.GetInstance().lineUpMode) + ImageIndexFormRight;
 		}
 
 		private void cmbPaperSize_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -720,16 +720,16 @@ namespace PrintEnvelope
 					break;
 				case (int)ToolbarCommand.ZoomOut:
 					{
-						double Temp;
-						Temp = PreviewControl.Zoom / Math.Sqrt(2);
-						PreviewControl.Zoom = Temp >= 0.1 ? Temp : 0.1;
+						double zoom;
+						zoom = PreviewControl.Zoom / Math.Sqrt(2);
+						PreviewControl.Zoom = zoom >= 0.1 ? zoom : 0.1;
 					}
 					break;
 				case (int)ToolbarCommand.ZoomIn:
 					{
-						double Temp;
-						Temp = PreviewControl.Zoom * Math.Sqrt(2);
-						PreviewControl.Zoom = Temp <= 5 ? Temp : 5;
+						double zoom;
+						zoom = PreviewControl.Zoom * Math.Sqrt(2);
+						PreviewControl.Zoom = zoom <= 5 ? zoom : 5;
 					}
 					break;
 				case (int)ToolbarCommand.PrevPage:
@@ -783,7 +783,7 @@ namespace PrintEnvelope
 				case (int)ToolbarCommand.EnvelopeLineUp:
 					{
 						EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.GetInstance().lineUpMode + 1;
-						if ((int)EnvelopeSettings.GetInstance().lineUpMode > 2) EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
+						if (EnvelopeSettings.GetInstance().lineUpMode > EnvelopeSettings.LineUpMode.ModeUpRight) EnvelopeSettings.GetInstance().lineUpMode = EnvelopeSettings.LineUpMode.ModeUpLeft;
 						PreviewControl.InvalidatePreview();
 					}
 					break;
@@ -798,15 +798,15 @@ namespace PrintEnvelope
 
 		private void cmbZoom_TextChanged(object sender, System.EventArgs e)
 		{
-			string s = this.ZoomComboBox.Text.Replace("%", "");
-			double Temp = 100;
+			string zoomText = this.ZoomComboBox.Text.Replace("%", "");
+			double zoom = 100;
 			try
 			{
-				Temp = double.Parse(s);
+				zoom = double.Parse(zoomText);
 			}
 			catch { return; }
-			if (Temp < 10 | Temp > 500) return;
-			PreviewControl.Zoom = Temp / 100;
+			if (zoom < 10 | zoom > 500) return;
+			PreviewControl.Zoom = zoom / 100;
 			if (ZoomComboBox.Focused && ZoomComboBox.SelectedIndex < 0) return; // значение набирается: текст не переписывать
 			SyncUIData();
 			PreviewControl.Focus();
@@ -814,34 +814,34 @@ namespace PrintEnvelope
 
 		private void FormPrintPreview_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if (e.KeyValue == 107) //+
+			if (e.KeyValue == (int)Keys.Add)
 			{
-				double Temp;
-				Temp = PreviewControl.Zoom * Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(Temp <= 5 ? Temp : 5);
+				double zoom;
+				zoom = PreviewControl.Zoom * Math.Sqrt(2);
+				PreviewControl.Zoom = zoom <= 5 ? zoom : 5;
 			}
-			else if (e.KeyValue == 109) //-
+			else if (e.KeyValue == (int)Keys.Subtract)
 			{
-				double Temp = PreviewControl.Zoom / Math.Sqrt(2);
-				PreviewControl.Zoom = Convert.ToDouble(Temp >= 0.1 ? Temp : 0.1);
+				double zoom = PreviewControl.Zoom / Math.Sqrt(2);
+				PreviewControl.Zoom = zoom >= 0.1 ? zoom : 0.1;
 			}
-			if (e.KeyValue == 107 || e.KeyValue == 109) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
+			if (e.KeyValue == (int)Keys.Add || e.KeyValue == (int)Keys.Subtract) ZoomComboBox.Text = (Convert.ToInt32(PreviewControl.Zoom * 100)).ToString() + "%";
 			if (PreviewControl.ContainsFocus)
 			{
-				if (e.KeyValue == 34) //PGDN
+				if (e.KeyValue == (int)Keys.PageDown)
 				{
 					if (m_CurrentEnv < m_EnvCount - 1)
 					{
 						m_CurrentEnv += 1;
-						PreviewControl.StartPage = m_CurrentEnv * Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1);
+						PreviewControl.StartPage = m_CurrentEnv * (m_okEnvelopeOrF119 ? 2 : 1);
 					}
 				}
-				if (e.KeyValue == 33) //PGUP
+				if (e.KeyValue == (int)Keys.PageUp)
 				{
 					if (m_CurrentEnv > 0)
 					{
 						m_CurrentEnv -= 1;
-						PreviewControl.StartPage = m_CurrentEnv * Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1);
+						PreviewControl.StartPage = m_CurrentEnv * (m_okEnvelopeOrF119 ? 2 : 1);
 					}
 				}
 				SyncUIData();
@@ -885,9 +885,9 @@ namespace PrintEnvelope
 		}
 		private void ShowPrintDialog()
 		{
-			System.Windows.Forms.PrintDialog PD = new System.Windows.Forms.PrintDialog();
-			PD.Document = m_Document;
-			if (PD.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+			System.Windows.Forms.PrintDialog printDialog = new System.Windows.Forms.PrintDialog();
+			printDialog.Document = m_Document;
+			if (printDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
 				if (m_okEnvelopeOrF119)
 					PrintEnvelope.ApplyPaperSize(m_Document.DefaultPageSettings, EnvelopeSize.Form119);
@@ -906,14 +906,14 @@ namespace PrintEnvelope
 		}
 		private void ShowFormEditData()
 		{
-			FormEnvelopeData FormEnvelopeData1 = new FormEnvelopeData();
-			int Result = Convert.ToInt32(PreviewControl.StartPage / Convert.ToInt32(m_okEnvelopeOrF119 ? 2 : 1));
-			FormEnvelopeData1.Data = m_DataArr[Result];
-			if (FormEnvelopeData1.ShowDialog(this) == DialogResult.OK)
+			FormEnvelopeData dataForm = new FormEnvelopeData();
+			int dataIndex = PreviewControl.StartPage / (m_okEnvelopeOrF119 ? 2 : 1);
+			dataForm.Data = m_DataArr[dataIndex];
+			if (dataForm.ShowDialog(this) == DialogResult.OK)
 			{
-				string sFromName = FormEnvelopeData1.Data.FromName;
-				string sFromAddr = FormEnvelopeData1.Data.FromAddr;
-				string sFromIndex = FormEnvelopeData1.Data.FromIndex;
+				string sFromName = dataForm.Data.FromName;
+				string sFromAddr = dataForm.Data.FromAddr;
+				string sFromIndex = dataForm.Data.FromIndex;
 				foreach (PrintEnvelopeData d in m_DataArr)
 				{
 					d.FromName = sFromName;
@@ -922,7 +922,7 @@ namespace PrintEnvelope
 				}
 				PreviewControl.InvalidatePreview();
 			}
-			FormEnvelopeData1.Dispose();
+			dataForm.Dispose();
 		}
 	}
 }

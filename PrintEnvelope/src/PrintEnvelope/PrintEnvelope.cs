@@ -21,7 +21,7 @@ namespace PrintEnvelope
             new PaperSize("ф.119", MillimetersToHundredths(104), MillimetersToHundredths(148))
         };
 
-        internal static PaperSize Form119Size = PaperSizes[6];
+        internal static PaperSize Form119Size = PaperSizes[(int)EnvelopeSize.Form119];
 
         public PrintEnvelope()
         {
@@ -41,7 +41,7 @@ namespace PrintEnvelope
 
         public static void ShowPrintPreview()
         {
-            ShowPrintPreviewWithBanner((IWin32Window)null, (Image)null, 0f, 0f, 0);
+            ShowPrintPreviewWithBanner(null, null, 0f, 0f, 0);
         }
 
         public static void ShowPrintPreviewWithBanner(IWin32Window owner, Image Banner, float Banner_X, float Banner_Y, int Banner_Pos)
