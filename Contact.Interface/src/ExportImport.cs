@@ -152,7 +152,7 @@ namespace Contact.Interface
 				string adr = ecm.Address.Province + ", " + ecm.Address.City + ", " + ecm.Address.AddressLine;
 				string index = ecm.Address.ZipCode;
 				adr = adr.Trim(new char[]{',', ' '});
-				if ( name.IndexOfAny( new char[]{';', '"'} ) >= 0 ) name = "\"" + name.Replace( "\"", "\"\"" ) + "\"";
+				if ( name != null && name.IndexOfAny( new char[]{';', '"'} ) >= 0 ) name = "\"" + name.Replace( "\"", "\"\"" ) + "\"";
 				if ( adr.IndexOfAny( new char[]{';', '"'} ) >= 0 ) adr = "\"" + adr.Replace( "\"", "\"\"" ) + "\"";
 				w.WriteLine(name + delimiter + index + delimiter + adr );
 				countr++;

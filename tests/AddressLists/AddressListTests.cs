@@ -91,6 +91,15 @@ namespace Tests.AddressLists
 			DeleteAll();
 			Assert.Equal(0, ExportImport.ImportAddressListFromCSV(home, "out.csv", null));
 			Assert.Equal("ООО Ромашка;420000;;;Казань, ул. Ленина, 1|Петров Иван Сергеевич;101000;;;Московская обл., Химки, ул. Мира, 2|", Rows(home.Contragents));
+
+			// юр.лицо без наименования пишется с пустым наименованием
+			DeleteAll();
+			t = home.StartTransaction();
+			lp = home.AddLegalPerson(t);
+			lp.Address.ZipCode = "644000"; lp.Address.City = "Омск";
+			t.Commit();
+			Assert.Equal(1, ExportImport.ExportAddressListToCSV(home.Contragents, "out.csv"));
+			Assert.Equal(";644000;Омск", File.ReadAllLines("out.csv", win1251)[1]);
 		}
 	}
 }
